@@ -1,0 +1,129 @@
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Threading;
+using Brushes = System.Windows.Media.Brushes;
+using Color = System.Windows.Media.Color;
+using RadioButton = System.Windows.Controls.RadioButton;
+
+#nullable disable
+namespace SophiaScriptWrapper
+{
+    /// <summary>
+    /// Interaction logic for MainWindow.xaml
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+        /// <summary>
+        /// Builds one language menu item per localization entry in arrayJSONWL, storing each parsed
+        /// SSWLanguage in listSSWLanguage and hooking its LanguageFunction to that item's Click.
+        /// </summary>
+        private void GetWrapperLocalizationsVariables()
+        {
+            // Parsing Wrapper localizations
+            foreach (var menu in arrayJSONWL)
+            {
+                // The outermost catch reports a menu group that cannot be enumerated at all and
+                // moves on to the next group.
+                try
+                {
+                    foreach (var entry in menu)
+                    {
+                        // Errors in one entry are reported separately, so later entries still get
+                        // their menu items.
+                        try
+                        {
+                            // Create menu
+                            MenuItem menuTab = new MenuItem();
+                            // The entry's JSON name becomes the menu text shown to the user.
+                            menuTab.Header = entry.Name;
+
+                            // Parsing entries
+                            var temp = new SSWLanguage();
+
+                            // Each nested object supplies the code, the folder and the pixel sizes
+                            // for this language.
+                            foreach (var prop in entry)
+                            {
+                                // A failure while reading one property group is shown and skipped,
+                                // so the remaining groups and entries are still processed.
+                                try
+                                {
+                                    // Every value defaults to an empty string, so a missing JSON
+                                    // field reaches the SSWLanguage constructor as "" rather than
+                                    // null.
+                                    string code                      = "";
+                                    string folder                    = "";
+                                    string widthOfWrapper            = "";
+                                    string heightOfWrapper           = "";
+                                    string widthLabel                = "";
+                                    string widthLabelContextTab      = "";
+                                    string widthComboBox             = "";
+                                    string widthComboBoxSystemTab    = "";
+                                    string widthComboBoxStartMenuTab = "";
+
+                                    // Parse and add or update items
+                                    if (!(prop.Code == null))   code = prop.Code;
+
+                                    if (!(prop.Folder == null)) folder = prop.Folder;
+
+                                    if (!(prop.Code == null))   widthOfWrapper = prop.WidthOfWrapperInPixels;
+
+                                    if (!(prop.Code == null))   heightOfWrapper = prop.HeightOfWrapperInPixels;
+
+                                    if (!(prop.Code == null))   widthLabel = prop.WidthLabelInPixels;
+
+                                    if (!(prop.Code == null))   widthLabelContextTab = prop.WidthLabelContextTabInPixels;
+
+                                    if (!(prop.Code == null))   widthComboBox = prop.WidthComboBoxInPixels;
+
+                                    if (!(prop.Code == null))   widthComboBoxSystemTab = prop.WidthComboBoxSystemTabInPixels;
+
+                                    if (!(prop.Code == null))   widthComboBoxStartMenuTab = prop.WidthComboBoxStartMenuTabInPixels;
+
+                                    // Replaces temp on each pass, so the Click handler and list
+                                    // entry added below use the values from this pass.
+                                    temp = new SSWLanguage(code,
+                                                           folder,
+                                                           widthOfWrapper,
+                                                           heightOfWrapper,
+                                                           widthLabel,
+                                                           widthLabelContextTab,
+                                                           widthComboBox,
+                                                           widthComboBoxSystemTab,
+                                                           widthComboBoxStartMenuTab);
+                                }
+                                catch (Exception e)
+                                {
+                                    // The message includes the failing JSON fragment to show which
+                                    // localization entry is faulty.
+                                    ModernWpf.MessageBox.Show("Error: " + prop.ToString() + " : " + e.Message.ToString());
+                                }
+
+                                // Add a EventClick
+                                menuTab.Click += temp.LanguageFunction;
+
+                                // Add SSWLanguage class to list array
+                                listSSWLanguage.Add(temp);
+
+                                // Add menu to MenuItem
+                                menuLanguage.Items.Add(menuTab);
+                            }
+                        }
+                        catch (Exception e)
+                        {
+                            ModernWpf.MessageBox.Show("Error: " + entry.ToString() + " : " + e.Message.ToString());
+                        }
+                    }
+                }
+                catch (Exception e)
+                {
+                    ModernWpf.MessageBox.Show("Error: " + menu.ToString() + " : " + e.Message.ToString());
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,164 @@
+using ModernWpf.Controls;
+using ModernWpf;
+using ModernWpf.Controls.Primitives;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Runtime;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Linq;
+using MessageBox = ModernWpf.MessageBox;
+using MessageBoxButton = ModernWpf.MessageBoxButton;
+
+using static System.Net.Mime.MediaTypeNames;
+using System.Runtime.Remoting;
+
+namespace SophiaScriptWrapper
+{
+    public partial class MainWindow : System.Windows.Window
+    {
+        /// <summary>
+        /// Calls MakeToolTipList on each section; AddToolTipToControls reads section.ToolTipDict,
+        /// so this and MakeToolTipDictAllSections must run before it.
+        /// </summary>
+        private void MakeToolTipListAllSections()
+        {
+            foreach (Section section in listSections)
+            {
+                section.MakeToolTipList();
+            }
+        }
+
+        /// <summary>
+        /// Turns each section's list into ToolTipDict; controls whose Tag has no key in that
+        /// dictionary get no tooltip.
+        /// </summary>
+        private void MakeToolTipDictAllSections()
+        {
+            foreach (Section section in listSections)
+            {
+                section.ListToDict();
+            }
+        }
+        
+        private void AddToolTipToControls()
+        {
+            foreach (Section section in listSections)
+            {
+                // Each section only looks up keys in its own dictionary, so a Tag described in
+                // another section gets no tooltip here.
+                AddToolTipCmb(section.ComboBoxes, section.ToolTipDict);
+                AddToolTipChk(section.CheckBoxes, section.ToolTipDict);
+                AddToolTipSChk(section.DictStringListChk, section.ToolTipDict);
+            }
+        }
+
+        // Get ToolTip for CheckBoxes, which are in a Dictionary (key: list of checkboxes of the same cathegory)
+        private void AddToolTipSChk(Dictionary<string, List<System.Windows.Controls.CheckBox>> schk, Dictionary<string, string> dct)
+        {
+            // Go through every category and the checkboxes in it
+            foreach (var category in schk)
+            {
+                foreach (var chk in category.Value)
+                {
+                    // Tag is used whole here, unlike AddToolTipChk, so the key must match it
+                    // exactly; a checkbox with a null Tag throws on ToString.
+                    string tag = chk.Tag.ToString();
+                    // Check if tooltip exists for that checkbox
+                    if (dct.ContainsKey(tag))
+                    {
+                        // Create a tooltip from the data
+                        var tt = new System.Windows.Controls.ToolTip();
+                        // Content reads "Tag: description", e.g. Tag "Foo" with description "Bar"
+                        // gives "Foo: Bar".
+                        tt.Content = tag + ": " + dct[tag];
+
+                        // Add it to the list of all tooltips
+                        chk.ToolTip = tt;
+                        // Every created tooltip is also kept in listAllToolTips, besides being set
+                        // on the control.
+                        listAllToolTips.Add(tt);
+                    }
+                }
+            }
+        }
+
+
+        // CHECKBOX
+        // Get ToolTip for CheckBoxes, which are in a List
+        private void AddToolTipChk(List<System.Windows.Controls.CheckBox> chkList, Dictionary<string, string> dct)
+        {
+            // A checkbox with a null Tag throws on ToString.
+            foreach (var chk in chkList)
+            {
+                // Get the checkbox Tag
+                string tag = chk.Tag.ToString();
+
+                // If it contains white space, truncate the string after the white space
+                // to use the value in json
+                if (tag.LastIndexOf(" ") >= 0)
+                    tag = tag.Substring(0, tag.LastIndexOf(" "));
+
+                // Check if tooltip for checkbox exists
+                if (dct.ContainsKey(tag))
+                {
+                    // Create a tooltip from the data
+                    var tt = new System.Windows.Controls.ToolTip();
+                    // The shortened tag is shown, so "Foo Bar" with key "Foo" gives "Foo: ...".
+                    tt.Content = tag + ": " + dct[tag];
+
+                    // Add it to the list of all tooltips
+                    chk.ToolTip = tt;
+                    listAllToolTips.Add(tt);
+                }
+                else if(dct.ContainsKey(chk.Tag.ToString()))
+                {
+                    // Create a tooltip from the data
+                    var tt = new System.Windows.Controls.ToolTip();
+                    // Reached only when the shortened tag has no key but the full Tag does, e.g. a
+                    // key that itself contains a space.
+                    tt.Content = chk.Tag.ToString() + ": " + dct[chk.Tag.ToString()];
+
+                    // Add it to the list of all tooltips
+                    chk.ToolTip = tt;
+                    listAllToolTips.Add(tt);
+                }
+            }
+        }
+
+        // COMBOBOX
+        // Get ToolTip for ComboBoxes, which are in a List
+        private void AddToolTipCmb(List<System.Windows.Controls.ComboBox> cmbList, Dictionary<string, string> dct)
+        {
+            foreach (System.Windows.Controls.ComboBox cmb in cmbList)
+            {
+                // The cast throws if Items holds anything other than ComboBoxItem.
+                foreach (System.Windows.Controls.ComboBoxItem lvi in cmb.Items)
+                {
+                    // Skip items without a Tag
+                    if (lvi.Tag != null)
+                    {
+                        // Items tagged sSkip or an empty string get no tooltip.
+                        if (lvi.Tag.ToString() != sSkip & lvi.Tag.ToString() != "")
+                        {
+                            // Check that the dictionary contains the key
+                            if (dct.ContainsKey(lvi.Tag.ToString()))
+                            {
+                                // Create a tooltip from the data
+                                var tt = new System.Windows.Controls.ToolTip();
+                                tt.Content = lvi.Tag.ToString() + ": " + dct[lvi.Tag.ToString()];
+
+                                // Add it to the list of all tooltips
+                                lvi.ToolTip = tt;
+                                listAllToolTips.Add(tt);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+    }
+}

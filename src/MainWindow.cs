@@ -1,0 +1,154 @@
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using FontFamily = System.Windows.Media.FontFamily;
+using MessageBox = ModernWpf.MessageBox;
+using ModernWpf;
+
+namespace SophiaScriptWrapper
+{
+    public partial class MainWindow : Window
+    {
+        public void SetupWrapperToolTipScaleListAndMenu()
+        {
+            menuToolTips.Items.Clear();
+            listMenuItemTS = new List<MenuItem>();
+            // A failing entry shows a message box and is skipped; the entries before it stay in
+            // listSSWToolTipScale and the loop goes on with the next one.
+            foreach (var header in arrayJSONWTS)
+            {
+                try
+                {
+                    SSWToolTipScale listToolTipScale = new SSWToolTipScale();
+                    JArray listToolTipArray = new JArray();
+                    // A missing Header leaves the empty JArray, so that entry adds nothing instead
+                    // of throwing.
+                    if (header.Header != null)
+                    {
+                        listToolTipArray = header.Header;
+
+                    }
+                    foreach (var toolTipHeader in listToolTipArray)
+                    {
+                        listToolTipScale = new SSWToolTipScale(toolTipHeader.ToString());
+                        // The list is appended to, never cleared here, so calling this method
+                        // again adds each tooltip scale a second time and the menu shows
+                        // duplicates.
+                        listSSWToolTipScale.Add(listToolTipScale);
+                    }
+
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show("Error: " + header.ToString() + " : " + ex.Message.ToString());
+                }
+            }
+            // The menu must be built from the filled list before the default is applied, so the
+            // 100 entry can be set on an existing menu item.
+            SetupWrapperToolTipScaleMakeMenu();
+            SetCurrentSSWToolTipScaleToDefault100();
+        }
+
+        /// <summary>
+        /// The menu and listMenuItemTS are rebuilt from scratch so they stay in step with
+        /// listSSWToolTipScale, one item per entry in the same order.
+        /// </summary>
+        public void SetupWrapperToolTipScaleMakeMenu()
+        {
+            menuToolTips.Items.Clear();
+            listMenuItemTS = new List<MenuItem>();
+            foreach (SSWToolTipScale listSSWToolTipScaleLoop in listSSWToolTipScale)
+            {
+                MenuItem menuItem = new MenuItem();
+                string MenuItemText = "";
+                MenuItemText = listSSWToolTipScaleLoop.Header.ToString();
+                menuItem.Header = MenuItemText;
+                menuItem.DataContext = listSSWToolTipScaleLoop;
+                // The click handler lives on the scale object; DataContext keeps the same object
+                // reachable from the menu item.
+                menuItem.Click += listSSWToolTipScaleLoop.ToolTipScaleFunction;
+                this.menuToolTips.Items.Add(menuItem);
+                listMenuItemTS.Add(menuItem);
+            }
+        }
+
+        public void SetupWrapperAccessibilityScaleMakeMenu()
+        {
+            menuWindowScale.Items.Clear();
+            listMenuItemAS = new List<MenuItem>();
+            // OSLanguage must be refreshed before the loop, because each entry's Code is compared
+            // against it to pick which labels to show.
+            GetLanguageTwoCharacterOfCurrentOperatingSystem();
+            foreach (SSWAccessibilityScale listSSWAccessibilityScaleLoop in listSSWAccessibilityScale)
+            {
+                if (OSLanguage.Trim() == listSSWAccessibilityScaleLoop.Code.ToString().Trim())
+                {
+                    MenuItem menuItem = new MenuItem();
+                    string MenuItemText = "";
+                    // Header must parse as an integer or int.Parse throws; nothing here catches
+                    // it, so one bad entry stops the whole menu build. Example: "75" gets the
+                    // scale-down label, "100" the plain label, "125" the scale-up label.
+                    if (int.Parse(listSSWAccessibilityScaleLoop.Header.ToString()) < 100)
+                    {
+                        MenuItemText = MenuItemText + sScaleDown + " " + listSSWAccessibilityScaleLoop.Header.ToString() + "%";
+                    }
+                    else if (int.Parse(listSSWAccessibilityScaleLoop.Header.ToString()) == 100)
+                    {
+                        MenuItemText = MenuItemText + sScale + " " + listSSWAccessibilityScaleLoop.Header.ToString() + "%";
+                    }
+                    else
+                    {
+                        MenuItemText = MenuItemText + sScaleUp + " " + listSSWAccessibilityScaleLoop.Header.ToString() + "%";
+                    }
+                    menuItem.Header = MenuItemText;
+                    menuItem.DataContext = listSSWAccessibilityScaleLoop;
+                    menuItem.Click += listSSWAccessibilityScaleLoop.AccessibilityScaleFunction;
+                    this.menuWindowScale.Items.Add(menuItem);
+                    listMenuItemAS.Add(menuItem);
+                }
+                else if ("en" == listSSWAccessibilityScaleLoop.Code.ToString().Trim())
+                {
+                    MenuItem menuItem = new MenuItem();
+                    string MenuItemText = "";
+                    if (int.Parse(listSSWAccessibilityScaleLoop.Header.ToString()) < 100)
+                    {
+                        MenuItemText = MenuItemText + sScaleDown + " " + listSSWAccessibilityScaleLoop.Header.ToString() + "%";
+                    }
+                    else if (int.Parse(listSSWAccessibilityScaleLoop.Header.ToString()) == 100)
+                    {
+                        MenuItemText = MenuItemText + sScale + " " + listSSWAccessibilityScaleLoop.Header.ToString() + "%";
+                    }
+                    else
+                    {
+                        MenuItemText = MenuItemText + sScaleUp + " " + listSSWAccessibilityScaleLoop.Header.ToString() + "%";
+                    }
+                    menuItem.Header = MenuItemText;
+                    menuItem.DataContext = listSSWAccessibilityScaleLoop;
+                    menuItem.Click += listSSWAccessibilityScaleLoop.AccessibilityScaleFunction;
+                    this.menuWindowScale.Items.Add(menuItem);
+                    listMenuItemAS.Add(menuItem);
+                }
+            }
+        }
+
+        // font size list
+        public void SetupWrapperFontScaleMakeMenu()
+        {
+            // Clearing both the menu and its item list first keeps repeated calls from stacking
+            // duplicate font size items.
+            menuFontScale.Items.Clear();
+            listMenuItemFS = new List<MenuItem>();
+            foreach (SSWFontScale listSSWFontScaleLoop in listSSWFontScale)
+            {
+                MenuItem menuItem = new MenuItem();
+                menuItem.Header = listSSWFontScaleLoop.Header.ToString();
+                menuItem.DataContext = listSSWFontScaleLoop;
+                menuItem.Click += listSSWFontScaleLoop.FontScaleFunction;
+                this.menuFontScale.Items.Add(menuItem);
+                listMenuItemFS.Add(menuItem);
+            }
+        }
+    }
+}
