@@ -184,9 +184,6 @@ namespace SophiaScriptWrapper
                     stringToAdd = lineOne + lineTwo + lineThree + lineFour + lineFive + lineSix;
                     autoSaveContent = autoSaveContent + stringToAdd;
 
-                    // Add top of the ps1 file that was opened.
-                    autoSaveContent += scriptTop;
-
                     // Add content before any checkboxes are read out as they're commented by default
                     if (listStringBefore.Count > 0)
                     {
@@ -241,7 +238,8 @@ namespace SophiaScriptWrapper
                     var textRangeBottomAfterCut = textRangeTop.Substring(textRangeTop.IndexOf(searchStringBottom));
 
                     // The result is the untouched head of the script, the regenerated Initial
-                    // Actions code, and then the untouched tail from the bottom marker.
+                    // Actions code, and then the untouched tail from the bottom marker: the only
+                    // copy of the script's head in the saved file.
                     var scriptTopToCutSummation = textRangeTopToCut + comparableCode + textRangeBottomAfterCut;
                     // Now this string gets added to them in turn
                     autoSaveContent += scriptTopToCutSummation;

@@ -89,5 +89,11 @@ namespace SophiaScriptWrapper
                     SetupWrapperFontScaleMakeMenu();
                     GetLanguageAndSetCurrentSSWFontScaleTo14();
         }
+
+        public void GetLanguageAndSetCurrentSSWFontScaleTo14()
+        {
+            listMenuItemFS.Find(menuItem => ((SSWFontScale)menuItem.DataContext).Header == "14")?
+                .RaiseEvent(new RoutedEventArgs(MenuItem.ClickEvent));
+        }
     }
 }

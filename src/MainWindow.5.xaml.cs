@@ -125,5 +125,75 @@ namespace SophiaScriptWrapper
                 }
             }
         }
+
+        /// <summary>
+        /// Reads the autosave file name and interval and the two lines that frame the script's
+        /// head from arrayJSONWC.
+        /// </summary>
+        private void GetWrapperConfigVariables()
+        {
+            foreach (var config in arrayJSONWC)
+            {
+                try
+                {
+                    if (config.autosaveFilename != null) autosaveFilename = config.autosaveFilename;
+
+                    if (config.autosaveIntervalInSeconds != null) autosaveIntervalInSeconds = int.Parse(config.autosaveIntervalInSeconds.ToString());
+
+                    if (config.lineToFindInPS1ToGetTopOfScriptTopLine != null) lineToFindInPS1ToGetTopOfScriptTopLine = config.lineToFindInPS1ToGetTopOfScriptTopLine;
+
+                    if (config.lineToFindInPS1ToGetTopOfScriptBottomLine != null) lineToFindInPS1ToGetTopOfScriptBottomLine = config.lineToFindInPS1ToGetTopOfScriptBottomLine;
+
+                    // The countdown starts from the interval and gets it added back after each save.
+                    autosaveIntervalInSecondsCopyToAdd = autosaveIntervalInSeconds;
+                }
+                catch (Exception e)
+                {
+                    ModernWpf.MessageBox.Show("Error: " + config.ToString() + " : " + e.Message.ToString());
+                }
+            }
+        }
+
+        /// <summary>
+        /// The window takes the language's size times the window scale; the content inside the
+        /// Viewbox keeps the unscaled size, so it grows and shrinks with the window.
+        /// </summary>
+        internal void ResizeWindow()
+        {
+            // The window scale is applied before the first language, which sizes the window then.
+            if (currentSSWLanguage == null)
+            {
+                return;
+            }
+            double scale = double.Parse(sScaleSelected) / 100;
+            dpMainWindow.Width = double.Parse(currentSSWLanguage.WidthOfWrapper);
+            dpMainWindow.Height = double.Parse(currentSSWLanguage.HeightOfWrapper);
+            Width = dpMainWindow.Width * scale;
+            Height = (dpMainWindow.Height + double.Parse(currentSSWAccessibilityScale.HeightAdjustInPixels)) * scale;
+        }
+
+        /// <summary>
+        /// Label and combo box widths of the current language; the Context menu tab has its own
+        /// label width and the System tab its own combo box width.
+        /// </summary>
+        internal void SetLanguageWidths()
+        {
+            foreach (Label label in listAllLabels)
+            {
+                label.Width = double.Parse(currentSSWLanguage.WidthLabel);
+            }
+            foreach (ComboBox comboBox in listAllComboBoxs)
+            {
+                comboBox.Width = double.Parse(currentSSWLanguage.WidthComboBox);
+            }
+            foreach (Label label in contextMenuSec.Labels)
+            {
+                label.Width = double.Parse(currentSSWLanguage.WidthLabelContextTab);
+            }
+            foreach (ComboBox comboBox in systemSec.ComboBoxes)
+            {
+                comboBox.Width = double.Parse(currentSSWLanguage.WidthComboBoxSystemTab);
+            }
+        }
     }
 }

@@ -121,6 +121,52 @@ namespace SophiaScriptWrapper
                 btn.FontSize = 20;
             }
         }
+
+        /// <summary>
+        /// Sets the font size of the same controls as the 10 and 20 handlers, and the label width
+        /// beside it; check boxes are scaled against their default size of 16.
+        /// </summary>
+        internal void ChangeFontSizeOfAllControls(double fontSize, double labelWidth)
+        {
+            ScaleTransform checkBoxScale = new ScaleTransform() { ScaleX = fontSize / 16, ScaleY = fontSize / 16 };
+            foreach (System.Windows.Controls.Image image in listAllImages)
+            {
+                image.Height = fontSize;
+            }
+            foreach (System.Windows.Controls.TextBlock textBlock in listAllTextBlocks)
+            {
+                textBlock.FontSize = fontSize;
+            }
+            foreach (System.Windows.Controls.Label lbl in listAllLabels)
+            {
+                lbl.FontSize = fontSize;
+                lbl.Width = labelWidth;
+            }
+            foreach (System.Windows.Controls.ComboBox cmb in listAllComboBoxs)
+            {
+                cmb.FontSize = fontSize;
+            }
+            foreach (System.Windows.Controls.CheckBox chk in listAllCheckBoxs)
+            {
+                chk.LayoutTransform = checkBoxScale;
+            }
+            foreach (Cmbchk cch in listAllCmbchks)
+            {
+                foreach (CheckBox chk in cch.LstChk)
+                {
+                    chk.LayoutTransform = checkBoxScale;
+                }
+                cch.MainCmb.FontSize = fontSize;
+            }
+            foreach (System.Windows.Controls.TextBox tBox in listAllTextBoxs)
+            {
+                tBox.FontSize = fontSize;
+            }
+            foreach (System.Windows.Controls.Button btn in listAllButtons)
+            {
+                btn.FontSize = fontSize;
+            }
+        }
         #endregion
 
         #region Other non-WPF attributes and methods
@@ -133,8 +179,10 @@ namespace SophiaScriptWrapper
         private void CreateAllTabsRefresh(string dataVersion, string winVer)
         {
             // The panels are emptied first so a rebuild for another data version or Windows
-            // version does not stack new controls on top of the old ones.
+            // version does not stack new controls on top of the old ones, and the lists of all
+            // controls drop the old ones.
             ClearStackPanels();
+            ClearSectionControlToList();
             foreach (Section section in listSections)
             {
                 // Each collection is replaced with a fresh instance rather than cleared, so

@@ -12,10 +12,6 @@ namespace SophiaScriptWrapper
     using System.Windows.Input;
     using System.Windows.Media;
     using MsgBox = ModernWpf.MessageBox;
-    using PS1Arguments;
-    using SSWCommonFunctions;
-    using ComRes;
-    using OutputPowerShellCode;
 
     /// <summary>
     /// Interaction logic for MainWindow.xaml
@@ -411,16 +407,7 @@ namespace SophiaScriptWrapper
                         EnableUI();
                         // The tabs are rebuilt for the preset family first, so the select lists
                         // below have controls to select.
-                        if (boolLTSC == true)
-                        {
-                            CreateAllTabsRefresh("ltsc", windowsOSVersion);
-                        }
-                        else
-                        {
-                            CreateAllTabsRefresh("default", windowsOSVersion);
-                        }
-                        ClearListStringsSpecialFunctions_CreateDictStringBooleanSpecialFunctions_CreateListStringSpecialFunctions();
-                        ChangeToolTipsTagsUIForCurrentLanguage();
+                        RefreshTabsForImportedScript();
                         // The select lists are built from the imported script's text, not from the
                         // preset, so the tabs show the script's current choices.
                         MakePs1SelectListAllSections();
@@ -805,6 +792,7 @@ namespace SophiaScriptWrapper
                 CheckDictStringListChk(sec.DictStringListChk, sec.SDictStringListString);
                 CheckDictStringListChk2PESC(sec.DictStringListChk2PESC, sec.SelectList);
                 FillSA(sec);
+                SelectItemInComboBoxDOH(sec.DictStringListCmbDOH, sec.SelectDictStringListCmbDOH);
             }
         }
 
@@ -886,6 +874,104 @@ namespace SophiaScriptWrapper
                                 cb.SelectedItem = cmbi;
                             }
                         }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Checks the boxes of a group whose tags the selected line "Name -Items a, b" lists.
+        /// </summary>
+        private void CheckDictStringListChk(Dictionary<string, List<CheckBox>> dictslchk, Dictionary<string, List<string>> sdictsls)
+        {
+            foreach (KeyValuePair<string, List<CheckBox>> di in dictslchk)
+            {
+                if (sdictsls.ContainsKey(di.Key))
+                {
+                    foreach (CheckBox chk in di.Value)
+                    {
+                        if (sdictsls[di.Key].Contains(chk.Tag.ToString()))
+                        {
+                            chk.IsChecked = true;
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// MakeSelectDictList adds "Function -value" to the select list for each value of a
+        /// Cmbchk line; those are the tags of its check boxes.
+        /// </summary>
+        private void CheckDictStringListChk2PESC(Dictionary<string, List<CheckBox>> dictslchk, List<string> selectList)
+        {
+            foreach (KeyValuePair<string, List<CheckBox>> di in dictslchk)
+            {
+                foreach (CheckBox chk in di.Value)
+                {
+                    if (selectList.Contains(chk.Tag.ToString()))
+                    {
+                        chk.IsChecked = true;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Each stored entry "Name-N" of the section becomes an entry of its Tboxtboxtbox, and the
+        /// entries are then written uncommented.
+        /// </summary>
+        private void FillSA(Section sec)
+        {
+            foreach (Tboxtboxtbox ttt in sec.ListTboxtboxtboxSA)
+            {
+                foreach (KeyValuePair<string, List<string>> stackPair in sec.SelectDictStringListStringSA)
+                {
+                    if (stackPair.Key.Substring(0, stackPair.Key.LastIndexOf("-")) == ttt.TboxFunctionName)
+                    {
+                        ttt.AddEntry(stackPair.Value);
+                        ttt.Cmb2.SelectedIndex = 0;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The values of a Cmbcmbcmb line ("Function -main", "Function -a", "Function -b") select
+        /// its main and prefix combo boxes in turn.
+        /// </summary>
+        private void SelectItemInComboBoxDOH(Dictionary<string, List<ComboBox>> dictslcmb, Dictionary<string, List<string>> selectdictsls)
+        {
+            foreach (KeyValuePair<string, List<string>> kvp in selectdictsls)
+            {
+                if (dictslcmb.ContainsKey(kvp.Key))
+                {
+                    for (int i = 0; i < kvp.Value.Count && i < dictslcmb[kvp.Key].Count; i++)
+                    {
+                        foreach (ComboBoxItem cmbi in dictslcmb[kvp.Key][i].Items)
+                        {
+                            if (cmbi.Tag.ToString() == kvp.Value[i])
+                            {
+                                dictslcmb[kvp.Key][i].SelectedItem = cmbi;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Where the script selected Function2 of a Chkchkalter, Function's box is checked too.
+        /// </summary>
+        private void LoadPresetCheckUWPChk()
+        {
+            foreach (Section sec in listSections)
+            {
+                foreach (Chkchkalter cca in sec.ListChkchkalterUWPFAU)
+                {
+                    if (sec.SelectList.Contains(cca.Chk2FunctionName))
+                    {
+                        cca.Chk1.IsChecked = true;
                     }
                 }
             }

@@ -2,12 +2,14 @@ using ModernWpf.Controls;
 using ModernWpf;
 using ModernWpf.Controls.Primitives;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Runtime;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Windows.Media;
 using System.Linq;
 using MessageBox = ModernWpf.MessageBox;
 using MessageBoxButton = ModernWpf.MessageBoxButton;
@@ -19,6 +21,107 @@ namespace SophiaScriptWrapper
 {
     public partial class MainWindow : System.Windows.Window
     {
+        /// <summary>
+        /// Reads Localizations/Folder of the current language: ToolTips.json gives each section's
+        /// ToolTipString, Tags.json the shown text of combo box items, UI.json the text of named
+        /// window elements. The tooltips of every control and label are then made anew.
+        /// </summary>
+        internal void ChangeToolTipsTagsUIForCurrentLanguage()
+        {
+            string folder = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Localizations", currentSSWLanguage.Folder);
+            JObject toolTips = ReadLocalizationJson(System.IO.Path.Combine(folder, "ToolTips.json"));
+            JObject tags = ReadLocalizationJson(System.IO.Path.Combine(folder, "Tags.json"));
+            JObject ui = ReadLocalizationJson(System.IO.Path.Combine(folder, "UI.json"));
+
+            for (int i = 0; i < listSections.Count; i++)
+            {
+                listSections[i].ToolTipString = (string)toolTips[listStringSectionsNames[i]] ?? "";
+                // Tags.json is keyed by the argument, the last part of an item's Tag.
+                foreach (System.Windows.Controls.ComboBox cmb in listSections[i].ComboBoxes)
+                {
+                    foreach (System.Windows.Controls.ComboBoxItem cmbi in cmb.Items)
+                    {
+                        string tag = ReturnLastPartFromInput(cmbi.Tag.ToString());
+                        if (tags[tag] != null)
+                        {
+                            cmbi.Content = (string)tags[tag];
+                        }
+                    }
+                }
+                listSections[i].ToolTipDict = new Dictionary<string, string>();
+                listSections[i].LabelToolTipDict = new Dictionary<string, string>();
+            }
+
+            foreach (JProperty text in ui.Properties())
+            {
+                object element = FindName(text.Name);
+                if (element is HeaderedItemsControl headered)
+                {
+                    headered.Header = (string)text.Value;
+                }
+                else if (element is TextBlock textBlock)
+                {
+                    textBlock.Text = (string)text.Value;
+                }
+                else if (element is ContentControl content)
+                {
+                    content.Content = (string)text.Value;
+                }
+            }
+
+            MakeToolTipListAllSections();
+            MakeToolTipDictAllSections();
+            AddToolTipToControls();
+            foreach (Section section in listSections)
+            {
+                section.MakeLabelDict();
+                foreach (Label label in section.Labels)
+                {
+                    if (section.LabelToolTipDict.ContainsKey(label.Content.ToString()))
+                    {
+                        var tt = new System.Windows.Controls.ToolTip();
+                        tt.Content = section.LabelToolTipDict[label.Content.ToString()];
+                        label.ToolTip = tt;
+                        listAllToolTips.Add(tt);
+                    }
+                }
+            }
+            ScaleAllToolTips();
+        }
+
+        /// <summary>
+        /// A missing or broken file shows a message and gives an empty object, so the texts stay.
+        /// </summary>
+        private JObject ReadLocalizationJson(string path)
+        {
+            if (!CheckFileExists(path))
+            {
+                MessageBox.Show(path + " " + messageBoxDoesNotExist);
+                return new JObject();
+            }
+            try
+            {
+                return JObject.Parse(System.IO.File.ReadAllText(path));
+            }
+            catch (JsonReaderException exJR)
+            {
+                MessageBox.Show("ERROR! in JSON file: " + path + ": " + exJR.Message);
+                return new JObject();
+            }
+        }
+
+        /// <summary>
+        /// Scales every tooltip by the current tooltip scale, in percent.
+        /// </summary>
+        internal void ScaleAllToolTips()
+        {
+            double scale = double.Parse(currentSSWToolTipScale.Header) / 100;
+            foreach (System.Windows.Controls.ToolTip tt in listAllToolTips)
+            {
+                tt.LayoutTransform = new ScaleTransform(scale, scale);
+            }
+        }
+
         /// <summary>
         /// Calls MakeToolTipList on each section; AddToolTipToControls reads section.ToolTipDict,
         /// so this and MakeToolTipDictAllSections must run before it.

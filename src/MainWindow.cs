@@ -74,6 +74,61 @@ namespace SophiaScriptWrapper
             }
         }
 
+        /// <summary>
+        /// Fills listSSWAccessibilityScale from every language of arrayJSONWAS (language code, then
+        /// scale percent), builds the menu from it and applies the 100 entry.
+        /// </summary>
+        public void SetupWrapperAccessibilityScaleListAndMenu()
+        {
+            listSSWAccessibilityScale = new List<SSWAccessibilityScale>();
+            foreach (var languages in arrayJSONWAS)
+            {
+                foreach (var language in languages)
+                {
+                    // A failing language shows a message box and the next one is read.
+                    try
+                    {
+                        foreach (var scales in language)
+                        {
+                            foreach (var scale in scales)
+                            {
+                                foreach (var values in scale)
+                                {
+                                    listSSWAccessibilityScale.Add(new SSWAccessibilityScale(language.Name.ToString(),
+                                        scale.Name.ToString(), values.HeightAdjustInPixels.ToString()));
+                                }
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show("Error: " + language.ToString() + " : " + ex.Message.ToString());
+                    }
+                }
+            }
+            SetupWrapperAccessibilityScaleMakeMenu();
+            // Raising Click runs the entry's AccessibilityScaleFunction with its menu item as sender.
+            listMenuItemAS.Find(menuItem => ((SSWAccessibilityScale)menuItem.DataContext).Header == "100")?
+                .RaiseEvent(new RoutedEventArgs(MenuItem.ClickEvent));
+        }
+
+        public void SetCurrentSSWToolTipScaleToDefault100()
+        {
+            listMenuItemTS.Find(menuItem => ((SSWToolTipScale)menuItem.DataContext).Header == "100")?
+                .RaiseEvent(new RoutedEventArgs(MenuItem.ClickEvent));
+        }
+
+        /// <summary>
+        /// Checks the chosen item of a menu and unchecks the others.
+        /// </summary>
+        public static void CheckOwnMenuItem(MenuItem menu, object sender)
+        {
+            foreach (MenuItem menuItem in menu.Items)
+            {
+                menuItem.IsChecked = menuItem == sender;
+            }
+        }
+
         public void SetupWrapperAccessibilityScaleMakeMenu()
         {
             menuWindowScale.Items.Clear();

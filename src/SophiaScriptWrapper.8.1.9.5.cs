@@ -228,6 +228,88 @@ namespace SophiaScriptWrapper
             LstCmb1 = lstCmb1;
         }
     }
+    public partial class Tboxtboxtbox
+    {
+        public string TboxFunctionName { get; set; }
+        public List<string> LstStrMainArg { get; set; }
+        public int CountTboxInt { get; set; }
+        public bool BoolTF { get; set; }
+        public TextBox Tbox1 { get; set; }
+        public TextBox Tbox2 { get; set; }
+        public TextBox Tbox3 { get; set; }
+        public Button Btn1 { get; set; }
+        public ComboBox CmbTboxTboxTbox1 { get; set; }
+        public ComboBox Cmb2 { get; set; }
+        public Tboxtboxtbox()
+        {
+
+        }
+        /// <summary>
+        /// LstStrMainArg holds the three parameter names, in the order of Tbox1 to Tbox3.
+        /// </summary>
+        public Tboxtboxtbox(
+            string tboxFunctionName,
+            List<string> lstStrMainArg,
+            int countTboxInt,
+            bool boolTF,
+            TextBox tbox1,
+            TextBox tbox2,
+            TextBox tbox3,
+            Button btn1,
+            ComboBox cmbTboxTboxTbox1,
+            ComboBox cmb2)
+        {
+            TboxFunctionName = tboxFunctionName;
+            LstStrMainArg = lstStrMainArg;
+            CountTboxInt = countTboxInt;
+            BoolTF = boolTF;
+            Tbox1 = tbox1;
+            Tbox2 = tbox2;
+            Tbox3 = tbox3;
+            Btn1 = btn1;
+            CmbTboxTboxTbox1 = cmbTboxTboxTbox1;
+            Cmb2 = cmb2;
+        }
+        /// <summary>
+        /// Adds one entry "Function -Param1 v1 -Param2 v2 -Param3 v3" to CmbTboxTboxTbox1. A value
+        /// with spaces is put in quotes, unless it already starts with one.
+        /// </summary>
+        public void AddEntry(List<string> values)
+        {
+            string entry = TboxFunctionName;
+            for (int i = 0; i < values.Count && i < LstStrMainArg.Count; i++)
+            {
+                string value = values[i].Trim();
+                if (value.Contains(" ") && !value.StartsWith("\""))
+                {
+                    value = "\"" + value + "\"";
+                }
+                entry += " -" + LstStrMainArg[i] + " " + value;
+            }
+            CmbTboxTboxTbox1.Items.Add(new ComboBoxItem { Content = entry, Tag = entry });
+            CmbTboxTboxTbox1.SelectedIndex = CmbTboxTboxTbox1.Items.Count - 1;
+            CountTboxInt++;
+        }
+        /// <summary>
+        /// The Add button: the filled text boxes, in order, become a new entry and are emptied.
+        /// </summary>
+        public void AddFunction(object sender, RoutedEventArgs e)
+        {
+            List<string> values = new List<string>();
+            foreach (TextBox tbox in new List<TextBox> { Tbox1, Tbox2, Tbox3 })
+            {
+                if (tbox.Text.Trim() != "")
+                {
+                    values.Add(tbox.Text);
+                }
+                tbox.Text = "";
+            }
+            if (values.Count > 0)
+            {
+                AddEntry(values);
+            }
+        }
+    }
     public partial class Cmbtag
     {
         public string CmbFunctionName { get; set; }
@@ -277,17 +359,17 @@ namespace SophiaScriptWrapper
     {
         private string sTitle;
         private string sHeader;
-        private string sCurrentOSWindowsVersionNumber = "";
-        private bool bCurrentOSBoolLTSC = false;
-        private string sCurrentOSLTSCVersionNumber = "";
-        private string sCurrentOSCpuArch = "";
+        private string sCurrentOSWindowsVersionNumber = MainWindow.windowsOSVersion.Replace("win", "");
+        private bool bCurrentOSBoolLTSC = MainWindow.sCurrentOSLTSCYear != "";
+        private string sCurrentOSLTSCVersionNumber = MainWindow.sCurrentOSLTSCYear;
+        private string sCurrentOSCpuArch = MainWindow.cpuArch;
         private string sPowerShellVersion5_1Installed = "";
         private string sPowerShellVersion7Installed = "";
-        private string sImportedPS1WindowsVersionNumber = "";
-        private bool bImportedPS1BoolLTSC = false;
-        private string sImportedPS1LTSCVersionNumber = "";
-        private string sImportedPS1CpuArch = "";
-        private string sImportedPS1PowerShellVersionNumber = "";
+        private string sImportedPS1WindowsVersionNumber = MainWindow.win10or11Imported;
+        private bool bImportedPS1BoolLTSC = MainWindow.boolLTSC;
+        private string sImportedPS1LTSCVersionNumber = MainWindow.LTSCYearImported;
+        private string sImportedPS1CpuArch = MainWindow.ARMImported == "yes" ? "ARM64" : "X64";
+        private string sImportedPS1PowerShellVersionNumber = MainWindow.powerShellVersion;
         private bool bWindowsVersionNumber = false;
         private bool bLTSC = false;
         private bool bLTSCVersion = false;
@@ -436,17 +518,17 @@ namespace SophiaScriptWrapper
         private string sHeader = MainWindow.stextBlockInformation;
         private string sCOS = "";
         private string sWSSFWYN = MainWindow.stextBlockWhichSSfWYouNeed;
-        private string sCurrentOSWindowsVersionNumber = "";
-        private bool bCurrentOSBoolLTSC = false;
-        private string sCurrentOSLTSCVersionNumber = "";
-        private string sCurrentOSCpuArch = "";
+        private string sCurrentOSWindowsVersionNumber = MainWindow.windowsOSVersion.Replace("win", "");
+        private bool bCurrentOSBoolLTSC = MainWindow.sCurrentOSLTSCYear != "";
+        private string sCurrentOSLTSCVersionNumber = MainWindow.sCurrentOSLTSCYear;
+        private string sCurrentOSCpuArch = MainWindow.cpuArch;
         private string sPowerShellVersion5_1Installed = "";
         private string sPowerShellVersion7Installed = "";
-        private string sImportedPS1WindowsVersionNumber = "";
-        private bool bImportedPS1BoolLTSC = false;
-        private string sImportedPS1LTSCVersionNumber = "";
-        private string sImportedPS1CpuArch = "";
-        private string sImportedPS1PowerShellVersionNumber = "";
+        private string sImportedPS1WindowsVersionNumber = MainWindow.win10or11Imported;
+        private bool bImportedPS1BoolLTSC = MainWindow.boolLTSC;
+        private string sImportedPS1LTSCVersionNumber = MainWindow.LTSCYearImported;
+        private string sImportedPS1CpuArch = MainWindow.ARMImported == "yes" ? "ARM64" : "X64";
+        private string sImportedPS1PowerShellVersionNumber = MainWindow.powerShellVersion;
         private bool bWindowsVersionNumber = false;
         private bool bLTSC = false;
         private bool bLTSCVersion = false;
@@ -559,6 +641,137 @@ namespace SophiaScriptWrapper
             {
                 tblckWhichSophiaScript.Text += " PowerShell 7";
             }
+        }
+    }
+    public partial class SSWLanguage
+    {
+        public string Code { get; set; }
+        public string Folder { get; set; }
+        public string WidthOfWrapper { get; set; }
+        public string HeightOfWrapper { get; set; }
+        public string WidthLabel { get; set; }
+        public string WidthLabelContextTab { get; set; }
+        public string WidthComboBox { get; set; }
+        public string WidthComboBoxSystemTab { get; set; }
+        public string WidthComboBoxStartMenuTab { get; set; }
+        public SSWLanguage()
+        {
+
+        }
+        /// <summary>
+        /// The sizes are pixel values as text, as WrapperLocalizations.json holds them.
+        /// </summary>
+        public SSWLanguage(
+            string code,
+            string folder,
+            string widthOfWrapper,
+            string heightOfWrapper,
+            string widthLabel,
+            string widthLabelContextTab,
+            string widthComboBox,
+            string widthComboBoxSystemTab,
+            string widthComboBoxStartMenuTab)
+        {
+            Code = code;
+            Folder = folder;
+            WidthOfWrapper = widthOfWrapper;
+            HeightOfWrapper = heightOfWrapper;
+            WidthLabel = widthLabel;
+            WidthLabelContextTab = widthLabelContextTab;
+            WidthComboBox = widthComboBox;
+            WidthComboBoxSystemTab = widthComboBoxSystemTab;
+            WidthComboBoxStartMenuTab = widthComboBoxStartMenuTab;
+        }
+        /// <summary>
+        /// Makes this the main window's language: its size, its widths, then its texts.
+        /// </summary>
+        public void LanguageFunction(object sender, RoutedEventArgs e)
+        {
+            MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
+            mainWindow.currentSSWLanguage = this;
+            mainWindow.ResizeWindow();
+            mainWindow.SetLanguageWidths();
+            mainWindow.ChangeToolTipsTagsUIForCurrentLanguage();
+            MainWindow.CheckOwnMenuItem(mainWindow.menuLanguage, sender);
+        }
+    }
+    public partial class SSWFontScale
+    {
+        public string Header { get; set; }
+        public string LabelWidth { get; set; }
+        public SSWFontScale()
+        {
+
+        }
+        public SSWFontScale(
+            string header,
+            string labelWidth)
+        {
+            Header = header;
+            LabelWidth = labelWidth;
+        }
+        /// <summary>
+        /// Header is the font size and LabelWidth the width of the labels beside it.
+        /// </summary>
+        public void FontScaleFunction(object sender, RoutedEventArgs e)
+        {
+            MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
+            mainWindow.currentSSWFontScale = this;
+            mainWindow.ChangeFontSizeOfAllControls(double.Parse(Header), double.Parse(LabelWidth));
+            MainWindow.CheckOwnMenuItem(mainWindow.menuFontScale, sender);
+        }
+    }
+    public partial class SSWAccessibilityScale
+    {
+        public string Code { get; set; }
+        public string Header { get; set; }
+        public string HeightAdjustInPixels { get; set; }
+        public SSWAccessibilityScale()
+        {
+
+        }
+        /// <summary>
+        /// Code is the language, Header the scale in percent.
+        /// </summary>
+        public SSWAccessibilityScale(
+            string code,
+            string header,
+            string heightAdjustInPixels)
+        {
+            Code = code;
+            Header = header;
+            HeightAdjustInPixels = heightAdjustInPixels;
+        }
+        public void AccessibilityScaleFunction(object sender, RoutedEventArgs e)
+        {
+            MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
+            MainWindow.sScaleSelected = Header;
+            MainWindow.currentSSWAccessibilityScale = this;
+            mainWindow.ResizeWindow();
+            MainWindow.CheckOwnMenuItem(mainWindow.menuWindowScale, sender);
+        }
+    }
+    public partial class SSWToolTipScale
+    {
+        public string Header { get; set; }
+        public SSWToolTipScale()
+        {
+
+        }
+        /// <summary>
+        /// Header is the tooltip scale in percent.
+        /// </summary>
+        public SSWToolTipScale(
+            string header)
+        {
+            Header = header;
+        }
+        public void ToolTipScaleFunction(object sender, RoutedEventArgs e)
+        {
+            MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
+            mainWindow.currentSSWToolTipScale = this;
+            mainWindow.ScaleAllToolTips();
+            MainWindow.CheckOwnMenuItem(mainWindow.menuToolTips, sender);
         }
     }
     public partial class MoreData
