@@ -299,23 +299,17 @@ namespace SophiaScriptWrapper
                         }
                     case "tboxtboxtbox":
                         {
-                            Tboxtboxtbox tboxtboxtbox = new Tboxtboxtbox(function, lstStrMainArg, 0, false,
-                                new TextBox(), new TextBox(), new TextBox(), new Button { Content = "+" }, null, null);
-                            foreach (TextBox tbox in new List<TextBox> { tboxtboxtbox.Tbox1, tboxtboxtbox.Tbox2, tboxtboxtbox.Tbox3 })
-                            {
-                                tbox.Width = 120;
-                                row.Children.Add(tbox);
-                                listAllTextBoxs.Add(tbox);
-                            }
-                            tboxtboxtbox.Btn1.Click += tboxtboxtbox.AddFunction;
-                            row.Children.Add(tboxtboxtbox.Btn1);
-                            listAllButtons.Add(tboxtboxtbox.Btn1);
-                            tboxtboxtbox.CmbTboxTboxTbox1 = MakeComboBox(section, row, new List<ComboBoxItem>());
-                            // Its one item makes the entries be written uncommented.
-                            tboxtboxtbox.Cmb2 = MakeComboBox(section, row, new List<ComboBoxItem>
-                            {
-                                new ComboBoxItem { Tag = function + " -Write", Content = "Write" }
-                            });
+                            List<TextBox> tboxes = new List<TextBox> { new TextBox { Width = 120 }, new TextBox { Width = 120 }, new TextBox { Width = 120 } };
+                            Button btn1 = new Button { Content = "+" };
+                            tboxes.ForEach(tbox => row.Children.Add(tbox));
+                            row.Children.Add(btn1);
+                            listAllTextBoxs.AddRange(tboxes);
+                            listAllButtons.Add(btn1);
+                            // Cmb2's one item makes the entries be written uncommented.
+                            Tboxtboxtbox tboxtboxtbox = new Tboxtboxtbox(function, lstStrMainArg, 0, false, tboxes[0], tboxes[1], tboxes[2], btn1,
+                                MakeComboBox(section, row, new List<ComboBoxItem>()),
+                                MakeComboBox(section, row, new List<ComboBoxItem> { new ComboBoxItem { Tag = function + " -Write", Content = "Write" } }));
+                            btn1.Click += tboxtboxtbox.AddFunction;
                             section.ListTboxtboxtboxSA.Add(tboxtboxtbox);
                             label.DataContext = tboxtboxtbox;
                             break;
