@@ -25,52 +25,11 @@ namespace SophiaScriptWrapper
         /// <param name="e"><c>e</c>The event.</param>
         private void ChangeFontSizeOfAllLabels10_Click(object sender, RoutedEventArgs e)
         {
-            foreach (System.Windows.Controls.Image image in listAllImages)
-            {
-                // The tab icon height follows the font size, so each icon stays as tall as the
-                // text next to it.
-                image.Height = 10;
-            }
-            foreach (System.Windows.Controls.TextBlock textBlock in listAllTextBlocks)
-            {
-                textBlock.FontSize = 10;
-            }
-            foreach (System.Windows.Controls.Label lbl in listAllLabels)
-            {
-                lbl.FontSize = 10;
-                // The label width changes together with the font so that longer names still fit
-                // beside their controls, using 150 for size 10 and 320 for size 20.
-                lbl.Width = 150;
-            }
-            foreach (System.Windows.Controls.ComboBox cmb in listAllComboBoxs)
-            {
-                cmb.FontSize = 10;
-            }
-            foreach (System.Windows.Controls.CheckBox chk in listAllCheckBoxs)
-            {
-                // Check boxes are scaled through a layout transform instead of a font size. At
-                // 0.625 a box drawn at its default size is shown at five eighths of it, so 16
-                // units becomes 10, which matches the size 10 text.
-                chk.LayoutTransform = new ScaleTransform() { ScaleX = 0.625, ScaleY = 0.625 };
-            }
-            foreach (Cmbchk cch in listAllCmbchks)
-            {
-                foreach (CheckBox chk in cch.LstChk)
-                {
-                    chk.LayoutTransform = new ScaleTransform() { ScaleX = 0.625, ScaleY = 0.625 };
-                }
-                // The check boxes inside a Cmbchk are not in listAllCheckBoxs, so they and the
-                // main combo box are resized here separately.
-                cch.MainCmb.FontSize = 10;
-            }
-            foreach (System.Windows.Controls.TextBox tBox in listAllTextBoxs)
-            {
-                tBox.FontSize = 10;
-            }
-            foreach (System.Windows.Controls.Button btn in listAllButtons)
-            {
-                btn.FontSize = 10;
-            }
+            // The label width changes together with the font so that longer names still fit
+            // beside their controls, using 150 for size 10 and 320 for size 20. At 0.625 a check
+            // box drawn at its default size is shown at five eighths of it, so 16 units becomes
+            // 10, which matches the size 10 text.
+            ChangeFontSizeOfAllControls(10, 150, 0.625);
         }
 
         /// <summary>
@@ -80,57 +39,31 @@ namespace SophiaScriptWrapper
         /// <param name="e"><c>e</c>The event.</param>
         private void ChangeFontSizeOfAllLabels20_Click(object sender, RoutedEventArgs e)
         {
-            foreach (System.Windows.Controls.Image image in listAllImages)
-            {
-                image.Height = 20;
-            }
-            foreach (System.Windows.Controls.TextBlock textBlock in listAllTextBlocks)
-            {
-                textBlock.FontSize = 20;
-            }
-            foreach (System.Windows.Controls.Label lbl in listAllLabels)
-            {
-                lbl.FontSize = 20;
-                lbl.Width = 320;
-            }
-            foreach (System.Windows.Controls.ComboBox cmb in listAllComboBoxs)
-            {
-                cmb.FontSize = 20;
-            }
-            foreach (System.Windows.Controls.CheckBox chk in listAllCheckBoxs)
-            {
-                // A scale of 1.2 grows a check box by a fifth, so 16 units becomes about 19,
-                // roughly in line with the size 20 text. The layout transform also lets the
-                // surrounding layout make room for the larger box.
-                chk.LayoutTransform = new ScaleTransform() { ScaleX = 1.2, ScaleY = 1.2 };
-            }
-            foreach (Cmbchk cch in listAllCmbchks)
-            {
-                foreach (CheckBox chk in cch.LstChk)
-                {
-                    chk.LayoutTransform = new ScaleTransform() { ScaleX = 1.2, ScaleY = 1.2 };
-                }
-                cch.MainCmb.FontSize = 20;
-            }
-            foreach (System.Windows.Controls.TextBox tBox in listAllTextBoxs)
-            {
-                tBox.FontSize = 20;
-            }
-            foreach (System.Windows.Controls.Button btn in listAllButtons)
-            {
-                btn.FontSize = 20;
-            }
+            // A scale of 1.2 grows a check box by a fifth, so 16 units becomes about 19, roughly
+            // in line with the size 20 text.
+            ChangeFontSizeOfAllControls(20, 320, 1.2);
         }
 
         /// <summary>
-        /// Sets the font size of the same controls as the 10 and 20 handlers, and the label width
-        /// beside it; check boxes are scaled against their default size of 16.
+        /// Applies the current font scale: its Header is the font size, LabelWidth the label width,
+        /// and check boxes are scaled against their default size of 16.
         /// </summary>
-        internal void ChangeFontSizeOfAllControls(double fontSize, double labelWidth)
+        internal void ChangeFontSizeToCurrentSSWFontScale()
         {
-            ScaleTransform checkBoxScale = new ScaleTransform() { ScaleX = fontSize / 16, ScaleY = fontSize / 16 };
+            double fontSize = double.Parse(currentSSWFontScale.Header);
+            ChangeFontSizeOfAllControls(fontSize, double.Parse(currentSSWFontScale.LabelWidth), fontSize / 16);
+        }
+
+        /// <summary>
+        /// Sets the font size of every control in the lists, the label width beside it, and the
+        /// scale of the check boxes.
+        /// </summary>
+        private void ChangeFontSizeOfAllControls(double fontSize, double labelWidth, double checkBoxScale)
+        {
             foreach (System.Windows.Controls.Image image in listAllImages)
             {
+                // The tab icon height follows the font size, so each icon stays as tall as the
+                // text next to it.
                 image.Height = fontSize;
             }
             foreach (System.Windows.Controls.TextBlock textBlock in listAllTextBlocks)
@@ -148,14 +81,18 @@ namespace SophiaScriptWrapper
             }
             foreach (System.Windows.Controls.CheckBox chk in listAllCheckBoxs)
             {
-                chk.LayoutTransform = checkBoxScale;
+                // Check boxes are scaled through a layout transform instead of a font size, which
+                // also lets the surrounding layout make room for a larger box.
+                chk.LayoutTransform = new ScaleTransform() { ScaleX = checkBoxScale, ScaleY = checkBoxScale };
             }
             foreach (Cmbchk cch in listAllCmbchks)
             {
                 foreach (CheckBox chk in cch.LstChk)
                 {
-                    chk.LayoutTransform = checkBoxScale;
+                    chk.LayoutTransform = new ScaleTransform() { ScaleX = checkBoxScale, ScaleY = checkBoxScale };
                 }
+                // The check boxes inside a Cmbchk are not in listAllCheckBoxs, so they and the
+                // main combo box are resized here separately.
                 cch.MainCmb.FontSize = fontSize;
             }
             foreach (System.Windows.Controls.TextBox tBox in listAllTextBoxs)

@@ -232,7 +232,7 @@ namespace SophiaScriptWrapper
                 CreateAllTabsRefresh("default", windowsOSVersion);
             }
             ClearListStringsSpecialFunctions_CreateDictStringBooleanSpecialFunctions_CreateListStringSpecialFunctions();
-            ChangeFontSizeOfAllControls(double.Parse(currentSSWFontScale.Header), double.Parse(currentSSWFontScale.LabelWidth));
+            ChangeFontSizeToCurrentSSWFontScale();
             SetLanguageWidths();
             ChangeToolTipsTagsUIForCurrentLanguage();
         }

@@ -717,7 +717,7 @@ namespace SophiaScriptWrapper
         {
             MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
             mainWindow.currentSSWFontScale = this;
-            mainWindow.ChangeFontSizeOfAllControls(double.Parse(Header), double.Parse(LabelWidth));
+            mainWindow.ChangeFontSizeToCurrentSSWFontScale();
             MainWindow.CheckOwnMenuItem(mainWindow.menuFontScale, sender);
         }
     }
