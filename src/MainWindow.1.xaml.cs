@@ -241,6 +241,9 @@ namespace SophiaScriptWrapper
             GetWrapperConfigVariables();
             GetWrapperLocalizationsVariables();
             SetupWrapperAccessibilityScaleListAndMenu();
+            // The tab headers join the control lists now, so a font scale chosen before an
+            // import resizes them.
+            AddSectionControlsToList();
             SetupWrapperFontScaleListAndMenu();
             SetupWrapperToolTipScaleListAndMenu();
             ConvertJsonBeforeAfterToList();

@@ -106,7 +106,7 @@ namespace SophiaScriptWrapper
                             break;
                         case Cmbchk cch:
                             List<string> checkedValues = cch.LstStrChkArg.Where((value, i) => cch.LstChk[i].IsChecked == true).ToList();
-                            if (checkedValues.Count > 0)
+                            if (checkedValues.Count > 0 && (cch.MainCmb.SelectedIndex == cch.IndexOfMainArg || cch.MainCmb.SelectedIndex == -1))
                             {
                                 sec.UncommentedSelectedList.Add(function + " -" + cch.LstStrMainArg[cch.IndexOfMainArg] + " " + string.Join(", ", checkedValues));
                                 cch.LstBoolMainCmb[cch.IndexOfMainArg] = true;

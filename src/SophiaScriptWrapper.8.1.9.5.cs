@@ -272,15 +272,17 @@ namespace SophiaScriptWrapper
         }
         /// <summary>
         /// Adds one entry "Function -Param1 v1 -Param2 v2 -Param3 v3" to CmbTboxTboxTbox1. A value
-        /// with spaces is put in quotes, unless it already starts with one.
+        /// with spaces is put in quotes, unless it already starts with one; the first value is
+        /// quoted too whenever the third one is, the form the import reads back.
         /// </summary>
         public void AddEntry(List<string> values)
         {
             string entry = TboxFunctionName;
+            bool thirdQuoted = values.Count > 2 && values[2].Trim().Contains(" ");
             for (int i = 0; i < values.Count && i < LstStrMainArg.Count; i++)
             {
                 string value = values[i].Trim();
-                if (value.Contains(" ") && !value.StartsWith("\""))
+                if ((value.Contains(" ") || (i == 0 && thirdQuoted)) && !value.StartsWith("\""))
                 {
                     value = "\"" + value + "\"";
                 }
@@ -291,7 +293,8 @@ namespace SophiaScriptWrapper
             CountTboxInt++;
         }
         /// <summary>
-        /// The Add button: the filled text boxes, in order, become a new entry and are emptied.
+        /// The Add button: when all three text boxes are filled, they become a new entry, in
+        /// order, and are emptied.
         /// </summary>
         public void AddFunction(object sender, RoutedEventArgs e)
         {
@@ -302,11 +305,11 @@ namespace SophiaScriptWrapper
                 {
                     values.Add(tbox.Text);
                 }
-                tbox.Text = "";
             }
-            if (values.Count > 0)
+            if (values.Count == 3)
             {
                 AddEntry(values);
+                Tbox1.Text = Tbox2.Text = Tbox3.Text = "";
             }
         }
     }
