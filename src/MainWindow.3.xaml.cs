@@ -288,7 +288,7 @@ namespace SophiaScriptWrapper
                 {
                     // The output is regenerated whenever the PowerShell output tab is selected.
                     OutputPowerShell_Click(null, new RoutedEventArgs());
-                    boolAlreadyRefreshed = false;
+                    boolAlreadyRefreshed = true;
                 }
             }
             // Tab selected is not PowerShell output

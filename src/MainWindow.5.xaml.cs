@@ -70,19 +70,19 @@ namespace SophiaScriptWrapper
 
                                     if (!(prop.Folder == null)) folder = prop.Folder;
 
-                                    if (!(prop.Code == null))   widthOfWrapper = prop.WidthOfWrapperInPixels;
+                                    if (!(prop.WidthOfWrapperInPixels == null))   widthOfWrapper = prop.WidthOfWrapperInPixels;
 
-                                    if (!(prop.Code == null))   heightOfWrapper = prop.HeightOfWrapperInPixels;
+                                    if (!(prop.HeightOfWrapperInPixels == null))   heightOfWrapper = prop.HeightOfWrapperInPixels;
 
-                                    if (!(prop.Code == null))   widthLabel = prop.WidthLabelInPixels;
+                                    if (!(prop.WidthLabelInPixels == null))   widthLabel = prop.WidthLabelInPixels;
 
-                                    if (!(prop.Code == null))   widthLabelContextTab = prop.WidthLabelContextTabInPixels;
+                                    if (!(prop.WidthLabelContextTabInPixels == null))   widthLabelContextTab = prop.WidthLabelContextTabInPixels;
 
-                                    if (!(prop.Code == null))   widthComboBox = prop.WidthComboBoxInPixels;
+                                    if (!(prop.WidthComboBoxInPixels == null))   widthComboBox = prop.WidthComboBoxInPixels;
 
-                                    if (!(prop.Code == null))   widthComboBoxSystemTab = prop.WidthComboBoxSystemTabInPixels;
+                                    if (!(prop.WidthComboBoxSystemTabInPixels == null))   widthComboBoxSystemTab = prop.WidthComboBoxSystemTabInPixels;
 
-                                    if (!(prop.Code == null))   widthComboBoxStartMenuTab = prop.WidthComboBoxStartMenuTabInPixels;
+                                    if (!(prop.WidthComboBoxStartMenuTabInPixels == null))   widthComboBoxStartMenuTab = prop.WidthComboBoxStartMenuTabInPixels;
 
                                     // Replaces temp on each pass, so the Click handler and list
                                     // entry added below use the values from this pass.
@@ -101,6 +101,7 @@ namespace SophiaScriptWrapper
                                     // The message includes the failing JSON fragment to show which
                                     // localization entry is faulty.
                                     ModernWpf.MessageBox.Show("Error: " + prop.ToString() + " : " + e.Message.ToString());
+                                    continue;
                                 }
 
                                 // Add a EventClick

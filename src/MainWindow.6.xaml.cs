@@ -170,10 +170,9 @@ namespace SophiaScriptWrapper
         private string ReturnLightDarkTheme()
         {
             var theme = "light";
-            // The fallback 2 is returned when the value is absent, so anything but an explicit 0
-            // keeps the light theme. The unboxing cast assumes the registry value is a DWORD; if
-            // the key itself is missing, GetValue returns null and the cast throws.
-            var lightDark = (int)Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize", "AppsUseLightTheme", 2);
+            // The fallback 2 is used when the value or its key is absent, so anything but an
+            // explicit 0 keeps the light theme. The unboxing cast assumes the value is a DWORD.
+            var lightDark = (int)(Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize", "AppsUseLightTheme", 2) ?? 2);
             // if its 0 then its dark.
             if (lightDark == 0)
             {

@@ -52,9 +52,8 @@ namespace SophiaScriptWrapper
                 }
                 catch (Exception ba)
                 {
-                    // This handler itself reads jsonLine.Function, so an entry lacking that member
-                    // can throw again here.
-                    ModernWpf.MessageBox.Show(jsonLine.Function.ToString() + " error! " + ba.Message);
+                    // The whole entry is shown, since the failing one may lack its Function.
+                    ModernWpf.MessageBox.Show(jsonLine.ToString() + " error! " + ba.Message);
                 }
             };
         }

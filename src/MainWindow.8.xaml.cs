@@ -175,6 +175,10 @@ namespace SophiaScriptWrapper
                 ClearCheckBox(sec.CheckBoxes);
                 ClearSelectSpecialCheckBox(sec.DictStringListChk);
             }
+            ///initial actions doesn't have any special 
+            ClearSelectCheckBoxPESCEverything();
+            ClearSelectSetAssociationsEverything();
+            ClearSelectComboBoxUFEverything();
             ///special controls
             foreach (Section sec in listSections)
             {
@@ -186,10 +190,6 @@ namespace SophiaScriptWrapper
                 sec.ListChkchkalterUWPFAU = new List<Chkchkalter> { };
             }
 
-            ///initial actions doesn't have any special 
-            ClearSelectCheckBoxPESCEverything();
-            ClearSelectSetAssociationsEverything();
-            ClearSelectComboBoxUFEverything();
             tblckStatusBarMessage.Text = statusBarClearEverything;
             ToolTip tooltip1 = new ToolTip();
             tooltip1.Content = statusBarClearEverything;
@@ -421,7 +421,7 @@ namespace SophiaScriptWrapper
                         tblckStatusBarMessage.Text += " " + statusBarHover;
                         ToolTip newToolTip = new ToolTip
                         {
-                            Content = tblckStatusBarMessage.Text.ToString() + " " + statusBarHover,
+                            Content = tblckStatusBarMessage.Text.ToString(),
                         };
                         tblckStatusBarMessage.ToolTip = newToolTip;
                         listAllToolTips.Add(newToolTip);

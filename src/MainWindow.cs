@@ -15,6 +15,7 @@ namespace SophiaScriptWrapper
         {
             menuToolTips.Items.Clear();
             listMenuItemTS = new List<MenuItem>();
+            listSSWToolTipScale = new List<SSWToolTipScale>();
             // A failing entry shows a message box and is skipped; the entries before it stay in
             // listSSWToolTipScale and the loop goes on with the next one.
             foreach (var header in arrayJSONWTS)
@@ -33,9 +34,6 @@ namespace SophiaScriptWrapper
                     foreach (var toolTipHeader in listToolTipArray)
                     {
                         listToolTipScale = new SSWToolTipScale(toolTipHeader.ToString());
-                        // The list is appended to, never cleared here, so calling this method
-                        // again adds each tooltip scale a second time and the menu shows
-                        // duplicates.
                         listSSWToolTipScale.Add(listToolTipScale);
                     }
 
@@ -163,7 +161,9 @@ namespace SophiaScriptWrapper
                     this.menuWindowScale.Items.Add(menuItem);
                     listMenuItemAS.Add(menuItem);
                 }
-                else if ("en" == listSSWAccessibilityScaleLoop.Code.ToString().Trim())
+                // English stands in only when the data has no entries for the OS language.
+                else if ("en" == listSSWAccessibilityScaleLoop.Code.ToString().Trim()
+                    && !listSSWAccessibilityScale.Exists(scale => scale.Code.Trim() == OSLanguage.Trim()))
                 {
                     MenuItem menuItem = new MenuItem();
                     string MenuItemText = "";

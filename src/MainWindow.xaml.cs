@@ -183,11 +183,9 @@ namespace SophiaScriptWrapper
                             int pairCount = Math.Min(7, (currentItemList.Count - 1) / 2);
                             for (int d = 0; d < pairCount; d++)
                             {
-                                // Add throws if the same "Name -Key" pair is already in the
-                                // dictionary, for example when two selected lines name the same
-                                // function. The default path below checks ContainsKey first, but
-                                // this path does not.
-                                SelectDictStringStringUF.Add(currentItemList[0] + " " + currentItemList[1 + 2 * d], currentItemList[2 + 2 * d]);
+                                // A "Name -Key" pair already in the dictionary, for example from
+                                // an earlier line naming the same function, takes the later value.
+                                SelectDictStringStringUF[currentItemList[0] + " " + currentItemList[1 + 2 * d]] = currentItemList[2 + 2 * d];
                             }
                         }
                         else
@@ -456,14 +454,16 @@ namespace SophiaScriptWrapper
                         stringCaseResult = cmbcmbcmbFunctionName;
 
                         List<string> tempListForValues = new List<string>();
-                        // listItem[1] is expected to hold the leading switch. When there are more
-                        // than two words, values sit at 3 and 5, so a line with 3 or 4 words
-                        // throws on index 5.
+                        // listItem[1] is expected to hold the leading switch. The values sit at 3
+                        // and 5; each is read only when the line has that many words.
                         tempListForValues.Add(stringCaseResult + " " + listItem[1]);
-                        if (listItem.Count > 2)
+                        if (listItem.Count > 3)
                         {
                             tempListForValues.Add(stringCaseResult + " -" + listItem[3]);
-                            tempListForValues.Add(stringCaseResult + " -" + listItem[5]);
+                            if (listItem.Count > 5)
+                            {
+                                tempListForValues.Add(stringCaseResult + " -" + listItem[5]);
+                            }
                         }
 
                         // Only the first selected line that matches this function is kept. Later
@@ -800,7 +800,7 @@ namespace SophiaScriptWrapper
                         int labelMarkIndex = tempString.IndexOf("• ");
                         labelMarkIndex = tempString.IndexOf("• ", labelMarkIndex + 1);
 
-                        int labelMarkReserveIndex = tempString.IndexOf("• ", labelMarkIndex + 1);
+                        int labelMarkReserveIndex = labelMarkIndex == -1 ? -1 : tempString.IndexOf("• ", labelMarkIndex + 1);
 
                         if (labelMarkReserveIndex != -1)
                         {
