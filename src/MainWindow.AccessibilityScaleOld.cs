@@ -84,33 +84,33 @@ namespace SophiaScriptWrapper
 										// and menu add. Two children give the same MenuItem two
 										// handlers and add it twice, which WPF rejects with an
 										// exception.
-										foreach (dynamic arrayJSONWASWASItemsItemsItemsItems in arrayJSONWASItemsItemsItems)
+										foreach (dynamic arrayJSONWASItemsItemsItemsItems in arrayJSONWASItemsItemsItems)
 										{
 											try
 											{
-												var itemHered = "";
-												var itemLine = "";
-												var itemLine2 = "";
+												var itemCode = "";
+												var itemHeader = "";
+												var itemHeightAdjust = "";
 
-												itemHered =
+												itemCode =
 													arrayJSONWASItemsItems.Name.ToString().Trim();
 
 												if (arrayJSONWASItemsItemsItems.Name != null)
 												{
-													itemLine =
+													itemHeader =
 														arrayJSONWASItemsItemsItems.Name;
 												}
 
-												if (arrayJSONWASWASItemsItemsItemsItems.HeightAdjustInPixels != null)
+												if (arrayJSONWASItemsItemsItemsItems.HeightAdjustInPixels != null)
 												{
-													itemLine2 =
-														arrayJSONWASWASItemsItemsItemsItems.HeightAdjustInPixels;
+													itemHeightAdjust =
+														arrayJSONWASItemsItemsItemsItems.HeightAdjustInPixels;
 												}
 
 
 												// If this throws, the previous scale object, at
 												// first an empty one, stays bound to the menu entry.
-												tempSSWAccessibilityScale = new SSWAccessibilityScale(itemHered, itemLine, itemLine2);
+												tempSSWAccessibilityScale = new SSWAccessibilityScale(itemCode, itemHeader, itemHeightAdjust);
 											}
 											catch (Exception exceptionAccessibilityJSONNestOut)
 											{

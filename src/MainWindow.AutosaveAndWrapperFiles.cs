@@ -161,7 +161,7 @@ namespace SophiaScriptWrapper
                     // Add commented header detailing user & time from system for output in ps1
                     DateTime dateTime = DateTime.Now;
                     // This is local time in the current culture's default format, not UTC.
-                    string systemUTCDateTime = dateTime.ToString();
+                    string systemLocalDateTime = dateTime.ToString();
                     string systemNameOrUserNameComplete = WindowsIdentity.GetCurrent().Name;
                     string strComputerName = Environment.MachineName;
 
@@ -178,7 +178,7 @@ namespace SophiaScriptWrapper
                     lineTwo = @"# File: " + autosaveFilename + "\n";
                     lineThree = @"# Network\User Name: " + systemNameOrUserNameComplete + "\n";
                     lineFour = @"# Computer Name: " + strComputerName + "\n";
-                    lineFive = @"# Date & Time: " + systemUTCDateTime + "\n";
+                    lineFive = @"# Date & Time: " + systemLocalDateTime + "\n";
                     lineSix = @"##################################################" + "\n" + "\n";
 
                     stringToAdd = lineOne + lineTwo + lineThree + lineFour + lineFive + lineSix;
@@ -245,8 +245,8 @@ namespace SophiaScriptWrapper
                     autoSaveContent += scriptTopToCutSummation;
 
                     // Add the generated output from the System Protection region onwards
-                    var nouvelleChaine = previousOutput.Substring(previousOutput.IndexOf(startLineRegionSystemProtection));
-                    autoSaveContent += nouvelleChaine;
+                    var outputFromSystemProtection = previousOutput.Substring(previousOutput.IndexOf(startLineRegionSystemProtection));
+                    autoSaveContent += outputFromSystemProtection;
 
                     // Add content after the checkboxes read out as they're commented by default
                     if (listStringAfter.Count > 0)

@@ -44,20 +44,20 @@ namespace SophiaScriptWrapper
                                         SSWFontScale ssw = new SSWFontScale();
                                         try
                                         {
-                                            string sinc = "";
-                                            string sili = "";
+                                            string header = "";
+                                            string labelWidth = "";
 
                                             // A null Name or LabelWidth becomes an empty string
                                             // instead of being passed to the constructor.
                                             if (item2.Name != null)
                                             {
-                                                sinc = item2.Name;
+                                                header = item2.Name;
                                             };
                                             if (item3.LabelWidth != null)
                                             {
-                                                sili = item3.LabelWidth;
+                                                labelWidth = item3.LabelWidth;
                                             };
-                                            ssw = new SSWFontScale(sinc, sili);
+                                            ssw = new SSWFontScale(header, labelWidth);
                                         }
                                         catch (Exception ex)
                                         {

@@ -585,11 +585,11 @@ namespace SophiaScriptWrapper
                             int endIdx = SubstractReturn(testString, listSections[idx].FindString);
                             listSections[idx].SelectString = FirstStringReturn(testString, listSections[idx].FindString, listSections[idx + 1].FindString, endIdx);
                         }
-                        int endIdye = 0;
+                        int endIdxUpdatePolicies = 0;
                         // The update policies section has no following section, so it ends at the
                         // end-region marker instead.
-                        endIdye = SubstractReturn(testString, updatePoliciesSec.FindString);
-                        updatePoliciesSec.SelectString = FirstStringReturn(testString, updatePoliciesSec.FindString, endLineRegionUpdatePolicies, endIdye);
+                        endIdxUpdatePolicies = SubstractReturn(testString, updatePoliciesSec.FindString);
+                        updatePoliciesSec.SelectString = FirstStringReturn(testString, updatePoliciesSec.FindString, endLineRegionUpdatePolicies, endIdxUpdatePolicies);
                         boolLTSC = false;
                         // Clear runs after slicing and after boolLTSC is set. It resets the
                         // controls and empties the special-control lists so the new script's
@@ -608,9 +608,9 @@ namespace SophiaScriptWrapper
                             int endIdx = SubstractReturn(testString, listSections[idx].FindString);
                             listSections[idx].SelectString = FirstStringReturn(testString, listSections[idx].FindString, listSections[idx + 1].FindString, endIdx);
                         }
-                        int endIdye = 0;
-                        endIdye = SubstractReturn(testString, updatePoliciesSec.FindString);
-                        updatePoliciesSec.SelectString = FirstStringReturn(testString, updatePoliciesSec.FindString, endLineRegionUpdatePolicies, endIdye);
+                        int endIdxUpdatePolicies = 0;
+                        endIdxUpdatePolicies = SubstractReturn(testString, updatePoliciesSec.FindString);
+                        updatePoliciesSec.SelectString = FirstStringReturn(testString, updatePoliciesSec.FindString, endLineRegionUpdatePolicies, endIdxUpdatePolicies);
                         boolLTSC = false;
                         Clear();
                         boolOpenPS1Successful = true;

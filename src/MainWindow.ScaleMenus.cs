@@ -22,7 +22,7 @@ namespace SophiaScriptWrapper
             {
                 try
                 {
-                    SSWToolTipScale listToolTipScale = new SSWToolTipScale();
+                    SSWToolTipScale toolTipScale = new SSWToolTipScale();
                     JArray listToolTipArray = new JArray();
                     // A missing Header leaves the empty JArray, so that entry adds nothing instead
                     // of throwing.
@@ -33,8 +33,8 @@ namespace SophiaScriptWrapper
                     }
                     foreach (var toolTipHeader in listToolTipArray)
                     {
-                        listToolTipScale = new SSWToolTipScale(toolTipHeader.ToString());
-                        listSSWToolTipScale.Add(listToolTipScale);
+                        toolTipScale = new SSWToolTipScale(toolTipHeader.ToString());
+                        listSSWToolTipScale.Add(toolTipScale);
                     }
 
                 }

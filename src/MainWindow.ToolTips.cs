@@ -238,23 +238,23 @@ namespace SophiaScriptWrapper
             foreach (System.Windows.Controls.ComboBox cmb in cmbList)
             {
                 // The cast throws if Items holds anything other than ComboBoxItem.
-                foreach (System.Windows.Controls.ComboBoxItem lvi in cmb.Items)
+                foreach (System.Windows.Controls.ComboBoxItem cmbi in cmb.Items)
                 {
                     // Skip items without a Tag
-                    if (lvi.Tag != null)
+                    if (cmbi.Tag != null)
                     {
                         // Items tagged sSkip or an empty string get no tooltip.
-                        if (lvi.Tag.ToString() != sSkip & lvi.Tag.ToString() != "")
+                        if (cmbi.Tag.ToString() != sSkip & cmbi.Tag.ToString() != "")
                         {
                             // Check that the dictionary contains the key
-                            if (dct.ContainsKey(lvi.Tag.ToString()))
+                            if (dct.ContainsKey(cmbi.Tag.ToString()))
                             {
                                 // Create a tooltip from the data
                                 var tt = new System.Windows.Controls.ToolTip();
-                                tt.Content = lvi.Tag.ToString() + ": " + dct[lvi.Tag.ToString()];
+                                tt.Content = cmbi.Tag.ToString() + ": " + dct[cmbi.Tag.ToString()];
 
                                 // Add it to the list of all tooltips
-                                lvi.ToolTip = tt;
+                                cmbi.ToolTip = tt;
                                 listAllToolTips.Add(tt);
                             }
                         }

@@ -76,8 +76,8 @@ namespace SophiaScriptWrapper
             Dictionary<string, List<string>> selectDictStringListStringPESC, List<string> regionAllLinesList, List<string> allFunctionsList,
             List<string> allFunctionsListWithCombos, List<string> commentedUnselectedList, List<string> uncommentedSelectedList,
             Dictionary<string, List<string>> selectDictStringListStringSA, Dictionary<string, string> selectDictStringStringUF,
-            List<string> listStringSpecialFunctions, List<Cmbs> listCmbcmb, List<Tboxtboxtbox> listTboxtboxtbox, List<Cmbcmbcmb> listCmbcmbcmb, 
-            List<Cmbtag> listCmbtag, List<Cmbchk> listCmbchk, List<string> listJustFunctionNames, List<string> listStringFunctionNamesThatNeedOwnToolTip, Dictionary<string, bool> dictStringBooleanFunctionTag,
+            List<string> listStringSpecialFunctions, List<Cmbs> listCmbs, List<Tboxtboxtbox> listTboxtboxtbox, List<Cmbcmbcmb> listCmbcmbcmb, 
+            List<Cmbtag> listCmbtag, List<Cmbchk> listCmbchk, List<string> listJustFunctionNames, List<string> listStringFunctionNamesThatNeedOwnToolTip, Dictionary<string, bool> dictStringBooleanSpecialFunctions,
             List<CmbRequired> listRequired, List<Cmbchkalter> listCmbchkalter, List<Chkchkalter> listChkchkalter, string endString)
         {
             this.FindString = findString;
@@ -105,14 +105,14 @@ namespace SophiaScriptWrapper
             this.SelectDictStringListStringSA = selectDictStringListStringSA;
             this.SelectDictStringStringUF = selectDictStringStringUF;
             this.ListStringSpecialFunctions = listStringSpecialFunctions;
-            this.ListCmbsUF = listCmbcmb;
+            this.ListCmbsUF = listCmbs;
             this.ListTboxtboxtboxSA = listTboxtboxtbox;
             this.ListCmbcmbcmbDOH = listCmbcmbcmb;
             this.ListCmbtagSF = listCmbtag;
             this.ListCmbchkPESC = listCmbchk;
             this.ListStringFunctionNamesOnly = listJustFunctionNames;
             this.ListStringFunctionNamesThatNeedOwnToolTip = listStringFunctionNamesThatNeedOwnToolTip;
-            this.DictStringBooleanSpecialFunctions = dictStringBooleanFunctionTag;
+            this.DictStringBooleanSpecialFunctions = dictStringBooleanSpecialFunctions;
             this.ListCmbRequiredIA = listRequired;
             this.ListCmbchkalterODAU = listCmbchkalter;
             this.ListChkchkalterUWPFAU = listChkchkalter;
@@ -130,7 +130,7 @@ namespace SophiaScriptWrapper
            SDictStringListString = new Dictionary<string, List<string>>();
            SelectDictStringListCmbDOH = new Dictionary<string, List<string>>();
 
-            bool SelectIs53Or54orComma0of32 = false;
+            bool boolMainArgFoundPESC = false;
             List<string> listStringStringPESC = new List<string>();
             List<string> listStringStringODAU = new List<string>();
 
@@ -274,7 +274,7 @@ namespace SophiaScriptWrapper
 
                         List<int> listQuotes = new List<int>();
 
-                        int extensionCurrency = 0;
+                        int extensionIndex = 0;
                         // Records which words hold a double quote, and where "-Extension" last
                         // appears. The branches below use these to rebuild quoted values that
                         // contain spaces, since a quoted value was split into several words.
@@ -287,7 +287,7 @@ namespace SophiaScriptWrapper
 
                             if (listItem[innerTwo].Contains("-Extension"))
                             {
-                                extensionCurrency = innerTwo;
+                                extensionIndex = innerTwo;
                             }
                         }
 
@@ -344,7 +344,7 @@ namespace SophiaScriptWrapper
                                 // "-Extension" comes after the second quote, the first two quotes
                                 // enclose the multi-word value. Otherwise the first quote stands
                                 // alone, and quotes two and three enclose the value.
-                                if (extensionCurrency > listQuotes[1])
+                                if (extensionIndex > listQuotes[1])
                                 {
                                     string quoteString = "";
                                     for (int innerTwo = listQuotes[0]; innerTwo < listQuotes[1] + 1; innerTwo++)
@@ -499,7 +499,7 @@ namespace SophiaScriptWrapper
                                 if (stri.Contains(listOfMainArg[a]))
                                 {
                                     indexStore = a;
-                                    SelectIs53Or54orComma0of32 = containsItem;
+                                    boolMainArgFoundPESC = containsItem;
 
                                     string fullString = cmbchkFunctionName + " -" + listOfMainArg[a];
 
@@ -562,7 +562,7 @@ namespace SophiaScriptWrapper
             // PESC entries are appended only when some main argument matched. ODAU entries are
             // always appended. Because this happens after the loop, the new items are never
             // processed by it.
-            if (SelectIs53Or54orComma0of32 == true)
+            if (boolMainArgFoundPESC == true)
             {
                 foreach (string item in listStringStringPESC)
                 {
@@ -684,7 +684,7 @@ namespace SophiaScriptWrapper
 
             listOfLabelKeysThatNeedOnlyFirstReturn = listOfLabelKeysThatNeedOnlyFirstReturn.Concat(ListStoreNeededOwnToolTips).ToList();
 
-            List<string> theCameraIsRunningExceptionListToHavePriority = new List<string>();
+            List<string> listFirstWordsUsedMoreThanOnce = new List<string>();
 
             List<string> allFunctionsListSinceIHaveOtherListsInBetweenThatHaveDifferentStringsForFunctions = ListStringFunctionNamesOnly;
 
@@ -720,13 +720,13 @@ namespace SophiaScriptWrapper
             {
                 if (item.Value > 1)
                 {
-                    theCameraIsRunningExceptionListToHavePriority.Add(item.Key.ToString());
+                    listFirstWordsUsedMoreThanOnce.Add(item.Key.ToString());
                 }
             }
 
             List<string> finalCleanExceptionList = new List<string>();
 
-            foreach (string item in theCameraIsRunningExceptionListToHavePriority)
+            foreach (string item in listFirstWordsUsedMoreThanOnce)
             {
                 if (!listOfLabelKeysThatNeedOnlyFirstReturn.Contains(item))
                 {

@@ -520,7 +520,7 @@ namespace SophiaScriptWrapper
         private string sTitle = MainWindow.stextBlockInformation;
         private string sHeader = MainWindow.stextBlockInformation;
         private string sCOS = "";
-        private string sWSSFWYN = MainWindow.stextBlockWhichSSfWYouNeed;
+        private string sWhichSSfWYouNeed = MainWindow.stextBlockWhichSSfWYouNeed;
         private string sCurrentOSWindowsVersionNumber = MainWindow.windowsOSVersion.Replace("win", "");
         private bool bCurrentOSBoolLTSC = MainWindow.sCurrentOSLTSCYear != "";
         private string sCurrentOSLTSCVersionNumber = MainWindow.sCurrentOSLTSCYear;
@@ -545,7 +545,7 @@ namespace SophiaScriptWrapper
             InitializeComponent();
             Title = sTitle;
             tblckHeader.Text = sHeader;
-            tblckSubHeaderTwo.Text = sWSSFWYN;
+            tblckSubHeaderTwo.Text = sWhichSSfWYouNeed;
             GetPSVersionInstalled();
             DisplayCurrentOSInfo();
             DisplayPSVersionInstalledInfo();
