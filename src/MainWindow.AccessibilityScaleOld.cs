@@ -116,7 +116,7 @@ namespace SophiaScriptWrapper
 											{
 												ModernWpf.MessageBox.Show(
 													"Error: " + arrayJSONWASItemsGroup.ToString() + " : "
-													+ exceptionAccessibilityJSONNestOut.Message.ToString());
+													+ exceptionAccessibilityJSONNestOut.Message);
 											}
 
 											tempMenuItem.DataContext = tempSSWAccessibilityScale;
@@ -136,7 +136,7 @@ namespace SophiaScriptWrapper
 						{
 							ModernWpf.MessageBox.Show(
 								"Error: " + arrayJSONWASItemsItems.ToString() + " : "
-								+ exceptionAccessibilityJSONOut.Message.ToString());
+								+ exceptionAccessibilityJSONOut.Message);
 						}
 					}
 				}
@@ -144,7 +144,7 @@ namespace SophiaScriptWrapper
 				{
 					ModernWpf.MessageBox.Show(
 						"Error: " + arrayJSONWASItems.ToString() + " : "
-						+ exceptionAccessibilityJSONIVOut.Message.ToString());
+						+ exceptionAccessibilityJSONIVOut.Message);
 				}
 			}
 		}

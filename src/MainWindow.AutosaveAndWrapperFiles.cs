@@ -159,9 +159,8 @@ namespace SophiaScriptWrapper
                     var autoSaveContent = "";
 
                     // Add commented header detailing user & time from system for output in ps1
-                    DateTime dateTime = DateTime.Now;
                     // This is local time in the current culture's default format, not UTC.
-                    string systemLocalDateTime = dateTime.ToString();
+                    string systemLocalDateTime = DateTime.Now.ToString();
                     string systemNameOrUserNameComplete = WindowsIdentity.GetCurrent().Name;
                     string strComputerName = Environment.MachineName;
 
@@ -197,7 +196,7 @@ namespace SophiaScriptWrapper
                                 autoSaveContent += itemBefore;
                                 // The check compares values, not positions, so any item equal to
                                 // the last one also gets no newline after it.
-                                if (itemBefore != listStringBefore[listStringBefore.Count() - 1])
+                                if (itemBefore != listStringBefore[listStringBefore.Count - 1])
                                 {
                                     autoSaveContent += Environment.NewLine;
                                 }
@@ -220,22 +219,16 @@ namespace SophiaScriptWrapper
                                                 startLineRegionInitialActions.Length, previousOutput.IndexOf(endLineRegionInitialActions) -
                                                 previousOutput.IndexOf(startLineRegionInitialActions) - startLineRegionInitialActions.Length);
 
-                    var textRangeTop = scriptTop;
-
-                    var searchStringTop = @"Get-ChildItem -Path $PSScriptRoot\Module\private | Foreach-Object -Process {. $_.FullName}";
-                    var searchStringBottom = @"# Global variable if checks failed";
-
-                    // These configured lines replace the literal defaults above, so the markers
-                    // used for cutting always come from the loaded settings.
-                    searchStringTop = lineToFindInPS1ToGetTopOfScriptTopLine;
-                    searchStringBottom = lineToFindInPS1ToGetTopOfScriptBottomLine;
+                    // The markers used for cutting come from the loaded settings.
+                    var searchStringTop = lineToFindInPS1ToGetTopOfScriptTopLine;
+                    var searchStringBottom = lineToFindInPS1ToGetTopOfScriptBottomLine;
 
                     // Set for Unmodified top and bottom sections of .ps1 file
-                    var textRangeTopToCut = textRangeTop.Substring(0, textRangeTop.IndexOf(searchStringTop) + searchStringTop.Length);
+                    var textRangeTopToCut = scriptTop.Substring(0, scriptTop.IndexOf(searchStringTop) + searchStringTop.Length);
                     // The kept tail starts at the bottom marker itself, so that marker line stays
                     // in the saved file while everything between the two markers is replaced by
                     // the generated Initial Actions code.
-                    var textRangeBottomAfterCut = textRangeTop.Substring(textRangeTop.IndexOf(searchStringBottom));
+                    var textRangeBottomAfterCut = scriptTop.Substring(scriptTop.IndexOf(searchStringBottom));
 
                     // The result is the untouched head of the script, the regenerated Initial
                     // Actions code, and then the untouched tail from the bottom marker: the only
@@ -258,7 +251,7 @@ namespace SophiaScriptWrapper
                                 autoSaveContent += itemAfter;
                                 // The same value comparison applies here. Items after the
                                 // checkboxes are appended without a leading newline.
-                                if (itemAfter != listStringAfter[listStringAfter.Count() - 1])
+                                if (itemAfter != listStringAfter[listStringAfter.Count - 1])
                                 {
                                     autoSaveContent += Environment.NewLine;
                                 }
@@ -267,10 +260,9 @@ namespace SophiaScriptWrapper
                     }
 
                     // Save file
-                    var strFile = autoSaveContent;
                     // The autosave is written next to the opened script, in parentFolder.
                     var fileName = parentFolder + "\\" + autosaveFilename;
-                    WriteToFile(fileName, strFile);
+                    WriteToFile(fileName, autoSaveContent);
                 }
 
                 // Adding the interval back, rather than setting it, restarts the countdown. For

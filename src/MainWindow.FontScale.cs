@@ -65,7 +65,7 @@ namespace SophiaScriptWrapper
                                             // Each nesting level catches its own failures, so one
                                             // bad entry is reported and the loop moves on to the
                                             // next one without aborting the whole list.
-                                            ModernWpf.MessageBox.Show("Error: " + item3.ToString() + " : " + ex.Message.ToString());
+                                            ModernWpf.MessageBox.Show("Error: " + item3.ToString() + " : " + ex.Message);
 #pragma warning restore CS0618 // Type or member is obsolete
                                         };
                                         listSSWFontScale.Add(ssw);
@@ -74,7 +74,7 @@ namespace SophiaScriptWrapper
                                 catch (Exception ex)
                                 {
 #pragma warning disable CS0618 // Type or member is obsolete
-                                    ModernWpf.MessageBox.Show("Error: " + item2.ToString() + " : " + ex.Message.ToString());
+                                    ModernWpf.MessageBox.Show("Error: " + item2.ToString() + " : " + ex.Message);
 #pragma warning restore CS0618 // Type or member is obsolete
                                 };
                             }
@@ -82,7 +82,7 @@ namespace SophiaScriptWrapper
                         catch (Exception ex)
                         {
 #pragma warning disable CS0618 // Type or member is obsolete
-                            ModernWpf.MessageBox.Show("Error: " + item1.ToString() + " : " + ex.Message.ToString());
+                            ModernWpf.MessageBox.Show("Error: " + item1.ToString() + " : " + ex.Message);
 #pragma warning restore CS0618 // Type or member is obsolete
                         };
                     };

@@ -23,8 +23,6 @@ namespace SophiaScriptWrapper
         {
             Control selectControl = sender as Control;
             StackPanel parStackPanel = (VisualTreeHelper.GetParent(selectControl)) as StackPanel;
-            string str1 = "";
-            string str2 = "";
             //we iterate all children of parent panel for ip address conflict detection in both comboboxes.
             List<string> strList = new List<string>();
             // Every child gets a slot, with null for non-ComboBox children, so indexes in children
@@ -46,9 +44,7 @@ namespace SophiaScriptWrapper
             //ip address conflict test.
             if (strList.Count > 1)
             {
-                str1 = strList[0];
-                str2 = strList[1];
-                if (str1 == str2)
+                if (strList[0] == strList[1])
                 {
                     children[1].SelectedItem = null;
                 }
@@ -421,7 +417,7 @@ namespace SophiaScriptWrapper
                         tblckStatusBarMessage.Text += " " + statusBarHover;
                         ToolTip newToolTip = new ToolTip
                         {
-                            Content = tblckStatusBarMessage.Text.ToString(),
+                            Content = tblckStatusBarMessage.Text,
                         };
                         tblckStatusBarMessage.ToolTip = newToolTip;
                         listAllToolTips.Add(newToolTip);
@@ -445,15 +441,13 @@ namespace SophiaScriptWrapper
 
         private bool Psm1Exists(string selectFileName)
         {
-            bool psm1Exists = false;
             System.IO.FileInfo file = new System.IO.FileInfo(selectFileName);
             System.IO.DirectoryInfo parDir = file.Directory;
             string parentDirectory = parDir.FullName;
             // The module is expected in folderPsm1Filename, a subfolder beside the chosen .ps1
             // file.
             string psm1File = parentDirectory + @"\" + folderPsm1Filename + @"\" + psm1Filename;
-            psm1Exists = CheckFileExists(psm1File);
-            return psm1Exists;
+            return CheckFileExists(psm1File);
         }
 
         private void FindWindowsVersionAndLTSCAndARMVersionFromPsm1(string selectFileName)
@@ -465,9 +459,6 @@ namespace SophiaScriptWrapper
             string psm1TestString = "";
             string psm1LTSCTestString = "";
             string win10or11Local = "";
-            // Keeps the Windows 10 note text up to its last space. For example, "Windows 10
-            // version" would give "Windows 10".
-            string notesToFindLow = notesToFindForWindows10Psm1.Substring(0, notesToFindForWindows10Psm1.LastIndexOf(" ")).Trim();
             string notesToFindLTSCLocal = "LTSC";
             if (CheckFileExists(psm1File))
             {
@@ -482,17 +473,13 @@ namespace SophiaScriptWrapper
                 {
                     win10or11Local = "11";
                 }
-                int notesToFindLowLen = notesToFindLow.Length;
                 int index = 0;
                 int index2 = 0;
-                int len = index2 - index;
+                int len = 0;
                 win10or11Imported = win10or11Local;
 
                 if (win10or11Local == "10")
                 {
-                    notesToFindLowLen = notesToFindLTSCLocal.Length;
-                    index = 0;
-                    index2 = 0;
                     // The long-term year is read from the first "LTSC" in the module, up to the
                     // next line feed. For example, "LTSC 2021\r\n" gives "LTSC 2021" after Trim,
                     // and the text after the first space gives "2021".
@@ -515,9 +502,6 @@ namespace SophiaScriptWrapper
                 }
                 else if (win10or11Local == "11")
                 {
-                    notesToFindLowLen = notesToFindLTSCLocal.Length;
-                    index = 0;
-                    index2 = 0;
                     index = psm1TestString.IndexOf(notesToFindLTSCLocal);
                     if (index != -1)
                     {
@@ -585,10 +569,9 @@ namespace SophiaScriptWrapper
                             int endIdx = SubstractReturn(testString, listSections[idx].FindString);
                             listSections[idx].SelectString = FirstStringReturn(testString, listSections[idx].FindString, listSections[idx + 1].FindString, endIdx);
                         }
-                        int endIdxUpdatePolicies = 0;
                         // The update policies section has no following section, so it ends at the
                         // end-region marker instead.
-                        endIdxUpdatePolicies = SubstractReturn(testString, updatePoliciesSec.FindString);
+                        int endIdxUpdatePolicies = SubstractReturn(testString, updatePoliciesSec.FindString);
                         updatePoliciesSec.SelectString = FirstStringReturn(testString, updatePoliciesSec.FindString, endLineRegionUpdatePolicies, endIdxUpdatePolicies);
                         boolLTSC = false;
                         // Clear runs after slicing and after boolLTSC is set. It resets the
@@ -608,8 +591,7 @@ namespace SophiaScriptWrapper
                             int endIdx = SubstractReturn(testString, listSections[idx].FindString);
                             listSections[idx].SelectString = FirstStringReturn(testString, listSections[idx].FindString, listSections[idx + 1].FindString, endIdx);
                         }
-                        int endIdxUpdatePolicies = 0;
-                        endIdxUpdatePolicies = SubstractReturn(testString, updatePoliciesSec.FindString);
+                        int endIdxUpdatePolicies = SubstractReturn(testString, updatePoliciesSec.FindString);
                         updatePoliciesSec.SelectString = FirstStringReturn(testString, updatePoliciesSec.FindString, endLineRegionUpdatePolicies, endIdxUpdatePolicies);
                         boolLTSC = false;
                         Clear();
@@ -624,31 +606,22 @@ namespace SophiaScriptWrapper
                         // The 2019 long-term script has no WSL or Gaming sections, so System is
                         // followed directly by Scheduled Tasks. That is why each section is listed
                         // by hand instead of using listSections.
-                        int endIdx = 0;
-                        endIdx = SubstractReturn(testString, initialActionsSec.FindString);
+                        int endIdx = SubstractReturn(testString, initialActionsSec.FindString);
                         initialActionsSec.SelectString = FirstStringReturn(testString, initialActionsSec.FindString, systemProtectionSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, systemProtectionSec.FindString);
                         systemProtectionSec.SelectString = FirstStringReturn(testString, systemProtectionSec.FindString, privacyTelemetrySec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, privacyTelemetrySec.FindString);
                         privacyTelemetrySec.SelectString = FirstStringReturn(testString, privacyTelemetrySec.FindString, uiPersonalizationSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, uiPersonalizationSec.FindString);
                         uiPersonalizationSec.SelectString = FirstStringReturn(testString, uiPersonalizationSec.FindString, systemSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, systemSec.FindString);
                         systemSec.SelectString = FirstStringReturn(testString, systemSec.FindString, scheduledTasksSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, scheduledTasksSec.FindString);
                         scheduledTasksSec.SelectString = FirstStringReturn(testString, scheduledTasksSec.FindString, defenderSecuritySec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, defenderSecuritySec.FindString);
                         defenderSecuritySec.SelectString = FirstStringReturn(testString, defenderSecuritySec.FindString, contextMenuSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, contextMenuSec.FindString);
                         contextMenuSec.SelectString = FirstStringReturn(testString, contextMenuSec.FindString, updatePoliciesSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, updatePoliciesSec.FindString);
                         updatePoliciesSec.SelectString = FirstStringReturn(testString, updatePoliciesSec.FindString, endLineRegionUpdatePolicies, endIdx);
                         boolLTSC = true;
@@ -661,39 +634,28 @@ namespace SophiaScriptWrapper
                         scriptTop = FirstStringReturnBetween(testString, @"#Requires -RunAsAdministrator", startLineRegionSystemProtection, endIndex);
                         scriptTop = scriptTop.Substring(0, scriptTop.Length - startLineRegionSystemProtection.Length);
 
-                        int endIdx = 0;
-                        endIdx = SubstractReturn(testString, initialActionsSec.FindString);
+                        int endIdx = SubstractReturn(testString, initialActionsSec.FindString);
                         initialActionsSec.SelectString = FirstStringReturn(testString, initialActionsSec.FindString, systemProtectionSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, systemProtectionSec.FindString);
                         systemProtectionSec.SelectString = FirstStringReturn(testString, systemProtectionSec.FindString, privacyTelemetrySec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, privacyTelemetrySec.FindString);
                         privacyTelemetrySec.SelectString = FirstStringReturn(testString, privacyTelemetrySec.FindString, uiPersonalizationSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, uiPersonalizationSec.FindString);
                         uiPersonalizationSec.SelectString = FirstStringReturn(testString, uiPersonalizationSec.FindString, systemSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, systemSec.FindString);
                         // The 2021 and 2024 long-term scripts do include WSL and Gaming between
                         // System and Scheduled Tasks.
                         systemSec.SelectString = FirstStringReturn(testString, systemSec.FindString, wslSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, wslSec.FindString);
                         wslSec.SelectString = FirstStringReturn(testString, wslSec.FindString, gamingSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, gamingSec.FindString);
                         gamingSec.SelectString = FirstStringReturn(testString, gamingSec.FindString, scheduledTasksSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, scheduledTasksSec.FindString);
                         scheduledTasksSec.SelectString = FirstStringReturn(testString, scheduledTasksSec.FindString, defenderSecuritySec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, defenderSecuritySec.FindString);
                         defenderSecuritySec.SelectString = FirstStringReturn(testString, defenderSecuritySec.FindString, contextMenuSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, contextMenuSec.FindString);
                         contextMenuSec.SelectString = FirstStringReturn(testString, contextMenuSec.FindString, updatePoliciesSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, updatePoliciesSec.FindString);
                         updatePoliciesSec.SelectString = FirstStringReturn(testString, updatePoliciesSec.FindString, endLineRegionUpdatePolicies, endIdx);
                         boolLTSC = true;
@@ -706,37 +668,26 @@ namespace SophiaScriptWrapper
                         scriptTop = FirstStringReturnBetween(testString, @"#Requires -RunAsAdministrator", startLineRegionSystemProtection, endIndex);
                         scriptTop = scriptTop.Substring(0, scriptTop.Length - startLineRegionSystemProtection.Length);
 
-                        int endIdx = 0;
-                        endIdx = SubstractReturn(testString, initialActionsSec.FindString);
+                        int endIdx = SubstractReturn(testString, initialActionsSec.FindString);
                         initialActionsSec.SelectString = FirstStringReturn(testString, initialActionsSec.FindString, systemProtectionSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, systemProtectionSec.FindString);
                         systemProtectionSec.SelectString = FirstStringReturn(testString, systemProtectionSec.FindString, privacyTelemetrySec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, privacyTelemetrySec.FindString);
                         privacyTelemetrySec.SelectString = FirstStringReturn(testString, privacyTelemetrySec.FindString, uiPersonalizationSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, uiPersonalizationSec.FindString);
                         uiPersonalizationSec.SelectString = FirstStringReturn(testString, uiPersonalizationSec.FindString, systemSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, systemSec.FindString);
                         systemSec.SelectString = FirstStringReturn(testString, systemSec.FindString, wslSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, wslSec.FindString);
                         wslSec.SelectString = FirstStringReturn(testString, wslSec.FindString, gamingSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, gamingSec.FindString);
                         gamingSec.SelectString = FirstStringReturn(testString, gamingSec.FindString, scheduledTasksSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, scheduledTasksSec.FindString);
                         scheduledTasksSec.SelectString = FirstStringReturn(testString, scheduledTasksSec.FindString, defenderSecuritySec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, defenderSecuritySec.FindString);
                         defenderSecuritySec.SelectString = FirstStringReturn(testString, defenderSecuritySec.FindString, contextMenuSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, contextMenuSec.FindString);
                         contextMenuSec.SelectString = FirstStringReturn(testString, contextMenuSec.FindString, updatePoliciesSec.FindString, endIdx);
-                        endIdx = 0;
                         endIdx = SubstractReturn(testString, updatePoliciesSec.FindString);
                         updatePoliciesSec.SelectString = FirstStringReturn(testString, updatePoliciesSec.FindString, endLineRegionUpdatePolicies, endIdx);
                         boolLTSC = true;
@@ -757,18 +708,15 @@ namespace SophiaScriptWrapper
                 // subfolder.
                 if (!psm1Exists && !ps1Exists)
                 {
-                    string str = selectFileName + " " + messageBoxDoesNotExist + "\nSophia.psm1 " + messageBoxDoesNotExist;
-                    MsgBox.Show(str);
+                    MsgBox.Show(selectFileName + " " + messageBoxDoesNotExist + "\n" + psm1Filename + " " + messageBoxDoesNotExist);
                 }
                 else if (!ps1Exists)
                 {
-                    string str = selectFileName + " " + messageBoxDoesNotExist;
-                    MsgBox.Show(str);
+                    MsgBox.Show(selectFileName + " " + messageBoxDoesNotExist);
                 }
                 else if (!psm1Exists)
                 {
-                    string str = messageBoxPS1FileHasToBeInFolder;
-                    MsgBox.Show(str);
+                    MsgBox.Show(messageBoxPS1FileHasToBeInFolder);
                 }
                 return boolOpenPS1Successful;
             }

@@ -100,7 +100,7 @@ namespace SophiaScriptWrapper
                                 {
                                     // The message includes the failing JSON fragment to show which
                                     // localization entry is faulty.
-                                    ModernWpf.MessageBox.Show("Error: " + prop.ToString() + " : " + e.Message.ToString());
+                                    ModernWpf.MessageBox.Show("Error: " + prop.ToString() + " : " + e.Message);
                                     continue;
                                 }
 
@@ -116,13 +116,13 @@ namespace SophiaScriptWrapper
                         }
                         catch (Exception e)
                         {
-                            ModernWpf.MessageBox.Show("Error: " + entry.ToString() + " : " + e.Message.ToString());
+                            ModernWpf.MessageBox.Show("Error: " + entry.ToString() + " : " + e.Message);
                         }
                     }
                 }
                 catch (Exception e)
                 {
-                    ModernWpf.MessageBox.Show("Error: " + menu.ToString() + " : " + e.Message.ToString());
+                    ModernWpf.MessageBox.Show("Error: " + menu.ToString() + " : " + e.Message);
                 }
             }
         }
@@ -150,7 +150,7 @@ namespace SophiaScriptWrapper
                 }
                 catch (Exception e)
                 {
-                    ModernWpf.MessageBox.Show("Error: " + config.ToString() + " : " + e.Message.ToString());
+                    ModernWpf.MessageBox.Show("Error: " + config.ToString() + " : " + e.Message);
                 }
             }
         }

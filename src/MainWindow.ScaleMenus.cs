@@ -22,7 +22,6 @@ namespace SophiaScriptWrapper
             {
                 try
                 {
-                    SSWToolTipScale toolTipScale = new SSWToolTipScale();
                     JArray listToolTipArray = new JArray();
                     // A missing Header leaves the empty JArray, so that entry adds nothing instead
                     // of throwing.
@@ -33,14 +32,13 @@ namespace SophiaScriptWrapper
                     }
                     foreach (var toolTipHeader in listToolTipArray)
                     {
-                        toolTipScale = new SSWToolTipScale(toolTipHeader.ToString());
-                        listSSWToolTipScale.Add(toolTipScale);
+                        listSSWToolTipScale.Add(new SSWToolTipScale(toolTipHeader.ToString()));
                     }
 
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show("Error: " + header.ToString() + " : " + ex.Message.ToString());
+                    MessageBox.Show("Error: " + header.ToString() + " : " + ex.Message);
                 }
             }
             // The menu must be built from the filled list before the default is applied, so the
@@ -60,9 +58,7 @@ namespace SophiaScriptWrapper
             foreach (SSWToolTipScale listSSWToolTipScaleLoop in listSSWToolTipScale)
             {
                 MenuItem menuItem = new MenuItem();
-                string MenuItemText = "";
-                MenuItemText = listSSWToolTipScaleLoop.Header.ToString();
-                menuItem.Header = MenuItemText;
+                menuItem.Header = listSSWToolTipScaleLoop.Header;
                 menuItem.DataContext = listSSWToolTipScaleLoop;
                 // The click handler lives on the scale object; DataContext keeps the same object
                 // reachable from the menu item.
@@ -100,7 +96,7 @@ namespace SophiaScriptWrapper
                     }
                     catch (Exception ex)
                     {
-                        MessageBox.Show("Error: " + language.ToString() + " : " + ex.Message.ToString());
+                        MessageBox.Show("Error: " + language.ToString() + " : " + ex.Message);
                     }
                 }
             }
@@ -136,24 +132,24 @@ namespace SophiaScriptWrapper
             GetLanguageTwoCharacterOfCurrentOperatingSystem();
             foreach (SSWAccessibilityScale listSSWAccessibilityScaleLoop in listSSWAccessibilityScale)
             {
-                if (OSLanguage.Trim() == listSSWAccessibilityScaleLoop.Code.ToString().Trim())
+                if (OSLanguage.Trim() == listSSWAccessibilityScaleLoop.Code.Trim())
                 {
                     MenuItem menuItem = new MenuItem();
                     string MenuItemText = "";
                     // Header must parse as an integer or int.Parse throws; nothing here catches
                     // it, so one bad entry stops the whole menu build. Example: "75" gets the
                     // scale-down label, "100" the plain label, "125" the scale-up label.
-                    if (int.Parse(listSSWAccessibilityScaleLoop.Header.ToString()) < 100)
+                    if (int.Parse(listSSWAccessibilityScaleLoop.Header) < 100)
                     {
-                        MenuItemText = MenuItemText + sScaleDown + " " + listSSWAccessibilityScaleLoop.Header.ToString() + "%";
+                        MenuItemText = sScaleDown + " " + listSSWAccessibilityScaleLoop.Header + "%";
                     }
-                    else if (int.Parse(listSSWAccessibilityScaleLoop.Header.ToString()) == 100)
+                    else if (int.Parse(listSSWAccessibilityScaleLoop.Header) == 100)
                     {
-                        MenuItemText = MenuItemText + sScale + " " + listSSWAccessibilityScaleLoop.Header.ToString() + "%";
+                        MenuItemText = sScale + " " + listSSWAccessibilityScaleLoop.Header + "%";
                     }
                     else
                     {
-                        MenuItemText = MenuItemText + sScaleUp + " " + listSSWAccessibilityScaleLoop.Header.ToString() + "%";
+                        MenuItemText = sScaleUp + " " + listSSWAccessibilityScaleLoop.Header + "%";
                     }
                     menuItem.Header = MenuItemText;
                     menuItem.DataContext = listSSWAccessibilityScaleLoop;
@@ -162,22 +158,22 @@ namespace SophiaScriptWrapper
                     listMenuItemAS.Add(menuItem);
                 }
                 // English stands in only when the data has no entries for the OS language.
-                else if ("en" == listSSWAccessibilityScaleLoop.Code.ToString().Trim()
+                else if ("en" == listSSWAccessibilityScaleLoop.Code.Trim()
                     && !listSSWAccessibilityScale.Exists(scale => scale.Code.Trim() == OSLanguage.Trim()))
                 {
                     MenuItem menuItem = new MenuItem();
                     string MenuItemText = "";
-                    if (int.Parse(listSSWAccessibilityScaleLoop.Header.ToString()) < 100)
+                    if (int.Parse(listSSWAccessibilityScaleLoop.Header) < 100)
                     {
-                        MenuItemText = MenuItemText + sScaleDown + " " + listSSWAccessibilityScaleLoop.Header.ToString() + "%";
+                        MenuItemText = sScaleDown + " " + listSSWAccessibilityScaleLoop.Header + "%";
                     }
-                    else if (int.Parse(listSSWAccessibilityScaleLoop.Header.ToString()) == 100)
+                    else if (int.Parse(listSSWAccessibilityScaleLoop.Header) == 100)
                     {
-                        MenuItemText = MenuItemText + sScale + " " + listSSWAccessibilityScaleLoop.Header.ToString() + "%";
+                        MenuItemText = sScale + " " + listSSWAccessibilityScaleLoop.Header + "%";
                     }
                     else
                     {
-                        MenuItemText = MenuItemText + sScaleUp + " " + listSSWAccessibilityScaleLoop.Header.ToString() + "%";
+                        MenuItemText = sScaleUp + " " + listSSWAccessibilityScaleLoop.Header + "%";
                     }
                     menuItem.Header = MenuItemText;
                     menuItem.DataContext = listSSWAccessibilityScaleLoop;
@@ -198,7 +194,7 @@ namespace SophiaScriptWrapper
             foreach (SSWFontScale listSSWFontScaleLoop in listSSWFontScale)
             {
                 MenuItem menuItem = new MenuItem();
-                menuItem.Header = listSSWFontScaleLoop.Header.ToString();
+                menuItem.Header = listSSWFontScaleLoop.Header;
                 menuItem.DataContext = listSSWFontScaleLoop;
                 menuItem.Click += listSSWFontScaleLoop.FontScaleFunction;
                 this.menuFontScale.Items.Add(menuItem);

@@ -121,7 +121,6 @@ namespace SophiaScriptWrapper
 
         public void MakeSelectList()
         {
-            SelectList = new List<string>();
             SelectList = SelectString.Split(';').ToList();
         }
 
@@ -263,12 +262,7 @@ namespace SophiaScriptWrapper
                         }
                     }
 
-                    string stringSA = "";
-                    List<string> finalListSA = new List<string>();
-
-                    stringSA = tbtbtboxFunctionName;
-
-                    if (item.Contains(stringSA))
+                    if (item.Contains(tbtbtboxFunctionName))
                     {
                         List<string> listItem = item.Split(' ').ToList();
 
@@ -300,17 +294,13 @@ namespace SophiaScriptWrapper
                         {
                             if (listItem.Count == 7)
                             {
-                                string quoteString = "";
-                                quoteString = quoteString + listItem[2];
-                                fList.Add(quoteString.Trim());
+                                fList.Add(listItem[2].Trim());
                                 fList.Add(listItem[4]);
                                 fList.Add(listItem[6]);
                             }
                             else if (listItem.Count == 5)
                             {
-                                string quoteString = "";
-                                quoteString = quoteString + listItem[2];
-                                fList.Add(quoteString.Trim());
+                                fList.Add(listItem[2].Trim());
                                 fList.Add(listItem[4]);
 
                             }
@@ -354,15 +344,11 @@ namespace SophiaScriptWrapper
                                     fList.Add(quoteString.Trim());
                                     fList.Add(listItem[listQuotes[1] + 2]);
 
-                                    string quoteString2 = "";
-                                    quoteString2 = quoteString2 + listItem[listQuotes[2]];
-                                    fList.Add(quoteString2.Trim());
+                                    fList.Add(listItem[listQuotes[2]].Trim());
                                 }
                                 else
                                 {
-                                    string quoteString = "";
-                                    quoteString = listItem[listQuotes[0]];
-                                    fList.Add(quoteString.Trim());
+                                    fList.Add(listItem[listQuotes[0]].Trim());
                                     fList.Add(listItem[listQuotes[0] + 2]);
 
                                     string quoteStringInner = "";
@@ -408,9 +394,7 @@ namespace SophiaScriptWrapper
                             }
                             else if (listQuotes.Count == 1 & listItem.Count == 5)
                             {
-                                string quoteString = "";
-                                quoteString = quoteString + listItem[2];
-                                fList.Add(quoteString.Trim());
+                                fList.Add(listItem[2].Trim());
                                 fList.Add(listItem[4]);
                             }
 
@@ -433,8 +417,8 @@ namespace SophiaScriptWrapper
                             }
 
                             countForDict++;
-                            string key = stringSA + "-" + countForDict;
-                            string valueItemString = stringSA + ":" + string.Join(", ", fList.ToArray());
+                            string key = tbtbtboxFunctionName + "-" + countForDict;
+                            string valueItemString = tbtbtboxFunctionName + ":" + string.Join(", ", fList.ToArray());
                             if (!keyValues.Contains(valueItemString))
                             {
                                 SelectDictStringListStringSA.Add(key, fList);
@@ -449,28 +433,26 @@ namespace SophiaScriptWrapper
 
                     if (item.Contains(cmbcmbcmbFunctionName))
                     {
-                        string stringCaseResult = "";
                         List<string> listItem = item.Split(' ').ToList();
-                        stringCaseResult = cmbcmbcmbFunctionName;
 
                         List<string> tempListForValues = new List<string>();
                         // listItem[1] is expected to hold the leading switch. The values sit at 3
                         // and 5; each is read only when the line has that many words.
-                        tempListForValues.Add(stringCaseResult + " " + listItem[1]);
+                        tempListForValues.Add(cmbcmbcmbFunctionName + " " + listItem[1]);
                         if (listItem.Count > 3)
                         {
-                            tempListForValues.Add(stringCaseResult + " -" + listItem[3]);
+                            tempListForValues.Add(cmbcmbcmbFunctionName + " -" + listItem[3]);
                             if (listItem.Count > 5)
                             {
-                                tempListForValues.Add(stringCaseResult + " -" + listItem[5]);
+                                tempListForValues.Add(cmbcmbcmbFunctionName + " -" + listItem[5]);
                             }
                         }
 
                         // Only the first selected line that matches this function is kept. Later
                         // matches are ignored.
-                        if (!SelectDictStringListCmbDOH.ContainsKey(stringCaseResult))
+                        if (!SelectDictStringListCmbDOH.ContainsKey(cmbcmbcmbFunctionName))
                         {
-                            SelectDictStringListCmbDOH.Add(stringCaseResult, tempListForValues);
+                            SelectDictStringListCmbDOH.Add(cmbcmbcmbFunctionName, tempListForValues);
                         }
                     }
                 }
@@ -479,18 +461,14 @@ namespace SophiaScriptWrapper
                 {
                     string cmbchkFunctionName = ListCmbchkPESC[i].CmbFunctionName;
                     List<string> listOfMainArg = ListCmbchkPESC[i].LstStrMainArg;
-                    List<string> listOfChkArg = ListCmbchkPESC[i].LstStrChkArg;
 
-                    bool containsItem = false;
                     int indexStore = ListCmbchkPESC[i].IndexOfMainArg;
                     if (item.Contains(cmbchkFunctionName))
                     {
-                        containsItem = true;
-                        List<string> listTempItemPESC = new List<string>();
                         // The line is split on commas, because the check box arguments come as a
                         // comma list. Any part that contains a main argument records that argument
                         // and flags that the PESC items have to be appended.
-                        listTempItemPESC = item.Split(',').ToList();
+                        List<string> listTempItemPESC = item.Split(',').ToList();
 
                         foreach (string stri in listTempItemPESC)
                         {
@@ -499,7 +477,7 @@ namespace SophiaScriptWrapper
                                 if (stri.Contains(listOfMainArg[a]))
                                 {
                                     indexStore = a;
-                                    boolMainArgFoundPESC = containsItem;
+                                    boolMainArgFoundPESC = true;
 
                                     string fullString = cmbchkFunctionName + " -" + listOfMainArg[a];
 
@@ -605,15 +583,12 @@ namespace SophiaScriptWrapper
             // they are trimmed.
             string[] str = SelectString.Split(new[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
 
-            List<string> list = str.OfType<string>().ToList();
-
-            foreach (string x in list)
+            foreach (string x in str)
             {
-                // The empty check has to come before sx[0], which throws on an empty string.
+                // The empty check has to come before x[0], which throws on an empty string.
                 if (x != "")
                 {
-                    string sx = x;
-                    string ch = sx[0].ToString();
+                    string ch = x[0].ToString();
 
                     if (ch != "#" && ch != "\t" && ch != "<")
                     {
@@ -630,29 +605,27 @@ namespace SophiaScriptWrapper
         {
             // ToolTipList alternates "key;text". The bound Count - 1 means a trailing key with no
             // text is left out. For 5 items, pairs (0,1) and (2,3) are read and item 4 is ignored.
-            for (int i = 0; i < ToolTipList.Count() - 1; i += 2)
+            for (int i = 0; i < ToolTipList.Count - 1; i += 2)
             {
                 // ToolTipDict has to be set up before this is called. The first text for a
                 // repeated key is the one kept.
                 if (!ToolTipDict.ContainsKey(ToolTipList[i]))
                 {
-                    ToolTipDict.Add(ToolTipList[i].ToString(), ToolTipList[i + 1].ToString());
+                    ToolTipDict.Add(ToolTipList[i], ToolTipList[i + 1]);
                 }
             }
         }
 
         public void MakeLabelDict()
         {
-            List<string> listAddSpecialFunctions = new List<string>();
-            listAddSpecialFunctions.AddRange(ListStringSpecialFunctions);
             List<string> listOfLabelKeysOfLabels = new List<string>();
 
             // Label keys are the whole key for special functions. For other keys that contain a
             // space, only the part before the first space is used. Each label key appears once.
             foreach (KeyValuePair<string, string> pair in ToolTipDict)
             {
-                string keyToAdd = pair.Key.ToString();
-                if (listAddSpecialFunctions.Contains(keyToAdd))
+                string keyToAdd = pair.Key;
+                if (ListStringSpecialFunctions.Contains(keyToAdd))
                 {
                     if (!listOfLabelKeysOfLabels.Contains(keyToAdd))
                     {
@@ -679,14 +652,9 @@ namespace SophiaScriptWrapper
             string tempString = "";
 
             //collecting a list of string names that need their own actual names
-            List<string> listOfLabelKeysThatNeedOnlyFirstReturn = new List<string>();
-            List<string> ListStoreNeededOwnToolTips = ListStringFunctionNamesThatNeedOwnToolTip;
-
-            listOfLabelKeysThatNeedOnlyFirstReturn = listOfLabelKeysThatNeedOnlyFirstReturn.Concat(ListStoreNeededOwnToolTips).ToList();
+            List<string> listOfLabelKeysThatNeedOnlyFirstReturn = ListStringFunctionNamesThatNeedOwnToolTip.ToList();
 
             List<string> listFirstWordsUsedMoreThanOnce = new List<string>();
-
-            List<string> allFunctionsListSinceIHaveOtherListsInBetweenThatHaveDifferentStringsForFunctions = ListStringFunctionNamesOnly;
 
             List<string> listRidEveryThingAfterFirstSpaceIfSpaceExists = new List<string>();
             string valueOfSpace = " ";
@@ -694,7 +662,7 @@ namespace SophiaScriptWrapper
             // Counts the first words of all function names. A word that appears more than once,
             // such as one used by several options, takes part in the shortened tooltip rule below,
             // unless it is listed as needing its own tooltip.
-            foreach (string item in allFunctionsListSinceIHaveOtherListsInBetweenThatHaveDifferentStringsForFunctions)
+            foreach (string item in ListStringFunctionNamesOnly)
             {
                 if (item.Contains(valueOfSpace))
                     listRidEveryThingAfterFirstSpaceIfSpaceExists.Add(item.Substring(0, item.IndexOf(valueOfSpace)));                     
@@ -720,7 +688,7 @@ namespace SophiaScriptWrapper
             {
                 if (item.Value > 1)
                 {
-                    listFirstWordsUsedMoreThanOnce.Add(item.Key.ToString());
+                    listFirstWordsUsedMoreThanOnce.Add(item.Key);
                 }
             }
 
