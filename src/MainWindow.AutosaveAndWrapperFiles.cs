@@ -312,15 +312,6 @@ namespace SophiaScriptWrapper
 
                 messageBoxMaybeFilesNotUnzippedProperly = messageBoxMaybeFilesNotUnzippedProperlyDE;
             }
-            else
-            {
-                // English language versions and others will be English
-                messageBoxDoesNotExist = messageBoxDoesNotExist;
-
-                messageBoxFilesMissingClose = messageBoxFilesMissingClose;
-
-                messageBoxMaybeFilesNotUnzippedProperly = messageBoxMaybeFilesNotUnzippedProperly;
-            }
         }
 
         private void SetPathsForImportantFiles()
