@@ -231,7 +231,7 @@ namespace SophiaScriptWrapper
             {
                 CreateAllTabsRefresh("default", windowsOSVersion);
             }
-            ClearListStringsSpecialFunctions_CreateDictStringBooleanSpecialFunctions_CreateListStringSpecialFunctions();
+            // CreateAllTabsRefresh has already made the special-function lists.
             ChangeFontSizeToCurrentSSWFontScale();
             SetLanguageWidths();
             ChangeToolTipsTagsUIForCurrentLanguage();
